@@ -38,6 +38,7 @@ public class ObjectSpawnerv2024v2Inspector : MonoBehaviour
         // Only this variant sets scale; the other two leave whatever scale the pooled object last
         // had.
         spawnedObject.transform.localScale = spawnScale;
+        SpawnEvent.Invoke();
     }
     // ターゲットオブジェクトの回転と自身の回転を組み合わせる
     public void SpawnObjectWithTargetRotation(Transform targetObject)
@@ -53,6 +54,7 @@ public class ObjectSpawnerv2024v2Inspector : MonoBehaviour
             Debug.LogWarning("Failed to spawn object from pool with tag: " + objectTag);
             return;
         }
+        SpawnEvent.Invoke();
     }
 
     // 親オブジェクト全体の回転を考慮して回転を計算
@@ -80,5 +82,6 @@ public class ObjectSpawnerv2024v2Inspector : MonoBehaviour
             Debug.LogWarning("Failed to spawn object from pool with tag: " + objectTag);
             return;
         }
+        SpawnEvent.Invoke();
     }
 }
