@@ -11,7 +11,7 @@ public void Start() {
 //スクリプタブルオブジェクトを保存・ロードするサンプル
 public void SaveData()
 	{
-	    string path = Application.persistentDataPath + "/paramatorA_data.json";
+	    string path = Application.persistentDataPath + "/paramatorB_data.json";
 	    string json = JsonUtility.ToJson(paramatorB);
 	    System.IO.File.WriteAllText(path, json);
 	    Debug.Log("Data saved to: " + path);
@@ -19,7 +19,7 @@ public void SaveData()
 	
 	public void LoadData()
 	{
-	    string path = Application.persistentDataPath + "/paramatorA_data.json";    
+	    string path = Application.persistentDataPath + "/paramatorB_data.json";    
 	    if (System.IO.File.Exists(path))
 	    {
 	        string json = System.IO.File.ReadAllText(path);
