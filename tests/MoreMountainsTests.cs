@@ -5,6 +5,7 @@ using MoreMountains.TopDownEngine;
 using StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [Collection("Host")]
@@ -17,11 +18,12 @@ public class MoreMountainsTests
         return File.ReadAllText(Path.Combine(Application.persistentDataPath, file));
     }
 
-    static InventoryItem Item(string id, int attribute = 0)
+    static InventoryItem Item(string id, int attribute = 0, Sprite icon = null)
     {
         InventoryItem item = ScriptableObject.CreateInstance<InventoryItem>();
         item.ItemID = id;
         item.AttributeNumber = attribute;
+        item.Icon = icon;
         return item;
     }
 
@@ -125,5 +127,68 @@ public class MoreMountainsTests
         setter.ResetAllCoolTimes();
         Assert.True(charge.CanUse);
         Assert.True(melee.CanUse);
+    }
+
+    [Fact]
+    public void WeaponSwitcherUI()
+    {
+        Sprite a = new Sprite(), b = new Sprite(), c = new Sprite();
+        var main = Scene.Make<Inventory>("Main", i => i.Content = new[] { Item("B", 0, b), Item("C", 0, c), null });
+        var weapons = Scene.Make<Inventory>("Weapons", i => i.Content = new[] { Item("A", 0, a) });
+        var character = Scene.Make<CharacterInventory>("Player", ch =>
+        {
+            ch.MainInventory = main;
+            ch.WeaponInventory = weapons;
+            ch.AvailableWeaponsIDs.AddRange(new[] { "A", "B", "C" });
+        });
+        Image current = Scene.Make<Image>("Current"), next = Scene.Make<Image>("Next"), previous = Scene.Make<Image>("Previous");
+        var switcher = Scene.Make<WeaponSwitcherUI>("Switcher", s =>
+        {
+            s.characterInventory = character;
+            s.currentWeaponIcon = current;
+            s.nextWeaponIcon = next;
+            s.previousWeaponIcon = previous;
+        });
+        Host.Frame();
+        Assert.Same(a, current.sprite);
+        Assert.Same(b, next.sprite);
+        Assert.Same(c, previous.sprite);
+
+        switcher.SwitchWeaponNext();
+        Assert.Same(b, current.sprite);
+        Assert.Same(c, next.sprite);
+        Assert.Same(a, previous.sprite);
+        switcher.SwitchWeaponPrevious();
+        Assert.Same(a, current.sprite);
+
+        // C is equipped elsewhere; only an equip event of this character's PlayerID refreshes the icons.
+        (weapons.Content[0], main.Content[1]) = (main.Content[1], weapons.Content[0]);
+        MMInventoryEvent.Trigger(MMInventoryEventType.EquipRequest, "Player2");
+        Assert.Same(a, current.sprite);
+        MMInventoryEvent.Trigger(MMInventoryEventType.EquipRequest, "Player1");
+        Assert.Same(c, current.sprite);
+        Assert.Same(a, next.sprite);
+        Assert.Same(b, previous.sprite);
+    }
+
+    [Fact]
+    public void VolumeController()
+    {
+        var sound = Scene.Make<SoundManager>("Sound");
+        var volume = Scene.Make<VolumeController>("Volume", v =>
+        {
+            v.gameObject.AddComponent<Slider>();
+            Host.Set(v, "volumeType", global::VolumeController.VolumeType.BGM);
+        });
+        Host.Frame();
+
+        volume.OnValueChanged();
+        Assert.Same(volume.GetComponent<Slider>(), Field(volume, "slider"));
+        Assert.Same(sound, Field(volume, "soundManager"));
+    }
+
+    static object Field(object target, string name)
+    {
+        return target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
     }
 }

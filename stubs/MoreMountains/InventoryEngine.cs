@@ -7,6 +7,7 @@ namespace MoreMountains.InventoryEngine
     public class InventoryItem : ScriptableObject
     {
         public string ItemID;
+        public Sprite Icon;
         public int Quantity = 1;
         public int AttributeNumber;
 
