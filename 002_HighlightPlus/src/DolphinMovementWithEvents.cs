@@ -112,7 +112,6 @@ public class DolphinMovementWithEvents : MonoBehaviour
             // curve.
             tParam = 1f;  // End jump at the end position
             isJumping = false;
-            apexReached = false; // Reset apex flag when jump ends
             // currentJumpCount is never reset here, so onCompleteJump fires on every jump from
             // maxJumpCount onward.
             currentJumpCount++;

@@ -75,8 +75,7 @@ public class QueueFollower : MonoBehaviour
 
             float distanceToPrevious = Vector3.Distance(currentMember.position, previousPosition);
 
-            // A member closer than queueSpacing stays still and does not become the reference, so
-            // the next member follows the last one that moved.
+            // A member closer than queueSpacing stays still.
             if (allowOverlap || distanceToPrevious >= queueSpacing)
             {
                 Vector3 directionFromPrevious = (previousPosition - currentMember.position).normalized;
@@ -89,9 +88,9 @@ public class QueueFollower : MonoBehaviour
                     targetPosition,
                     speed * Time.deltaTime
                 );
-
-                previousPosition = currentMember.position;
             }
+
+            previousPosition = currentMember.position;
         }
     }
 
