@@ -12,7 +12,7 @@ namespace UnityEngine
 
         // Inside FixedUpdate deltaTime is fixedDeltaTime, as in Unity.
         public static float deltaTime => Host.InFixedUpdate ? fixedDeltaTime : Host.deltaTime;
-        public static float unscaledDeltaTime => Host.deltaTime / (timeScale == 0f ? 1f : timeScale);
+        public static float unscaledDeltaTime => Host.unscaledDeltaTime;
         public static float time => (float)Host.time;
         public static float unscaledTime => (float)Host.unscaledTime;
         public static float fixedTime => (float)Host.fixedTime;
