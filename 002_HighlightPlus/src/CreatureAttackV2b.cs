@@ -73,9 +73,7 @@ public class CreatureAttackV2b : MonoBehaviour
                 {
                     if (currentCycle < cycles)
                     {
-                        // Dolphin mode starts with Jumping, which ends back in Idle, so one cycle
-                        // is one arc toward the target.
-                        currentState = dolphinMode ? State.Jumping : State.Emerging;
+                        currentState = State.Emerging;
                         hasLookedAtTarget = false;
                         tParam = 0;
                         SetupBezierCurve();
@@ -131,6 +129,7 @@ public class CreatureAttackV2b : MonoBehaviour
                     {
                         currentState = State.AirIdle;
                         stateTimer = airIdleTime;
+                        targetUpdated = false;
                     }
                     else
                     {
@@ -169,6 +168,7 @@ public class CreatureAttackV2b : MonoBehaviour
                     // moves straight down instead.
                     SetupBezierCurve(true);
                     onDiving.Invoke();
+                    Destroy(targetMarker);
                 }
                 else if (target != null)
                 {

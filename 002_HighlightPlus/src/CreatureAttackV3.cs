@@ -126,6 +126,7 @@ public class CreatureAttackV3 : MonoBehaviour
                     // The timer is set for both outcomes but only AirIdle reads it before the next
                     // reset.
                     stateTimer = airIdleTime;
+                    targetUpdated = false;
                     onAttacking.Invoke();
                     ShowTargetMarker();
                     // With dolphinMode the dive starts in the same frame, so Attacking and its
@@ -163,6 +164,7 @@ public class CreatureAttackV3 : MonoBehaviour
                     hasLookedAtTarget = false;
                     SetupBezierCurve(true);
                     onDiving.Invoke();
+                    Destroy(targetMarker);
                 }
                 else
                 {

@@ -153,6 +153,7 @@ public class CreatureAttackV4 : MonoBehaviour
                     hasLookedAtTarget = false;
                     SetupBezierCurve(true);
                     onDiving.Invoke();
+                    Destroy(targetMarker);
                 }
                 break;
 
