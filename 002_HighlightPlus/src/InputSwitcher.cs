@@ -20,7 +20,7 @@ public class InputSwitcher : MonoBehaviour
         KeyboardMouse
     }
 
-    private void Start()
+    private void Awake()
     {
         // UnityEventをリスナー登録
         onEnableGamePadAction.AddListener(EnableGamePadAction);
