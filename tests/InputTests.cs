@@ -1,6 +1,7 @@
 using System.Linq;
 using StandIn;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.Controls;
 using Xunit;
@@ -67,6 +68,38 @@ public class InputTests
 
         Tap(Keyboard.current.spaceKey);
         Assert.Equal(1, Logged("キーボード/マウスモードが有効"));
+    }
+
+    [Fact]
+    public void InputSwitcherV2()
+    {
+        EventSystem events = Scene.Make<EventSystem>("EventSystem");
+        events.SetSelectedGameObject(new GameObject("Button"));
+        int keyboardMouse = 0, gamepad = 0;
+        InputSwitcherV2 switcher = Scene.Make<InputSwitcherV2>("Switcher", s =>
+        {
+            s.onSwitchToKeyboardMouse.AddListener(() => keyboardMouse++);
+            s.onSwitchToGamepad.AddListener(() => gamepad++);
+        });
+        Tap(Keyboard.current.spaceKey);
+        Tap(Keyboard.current.spaceKey);
+        Assert.Equal(1, keyboardMouse);
+        Assert.Null(events.currentSelectedGameObject);
+
+        Tap(Gamepad.current.buttonSouth);
+        Assert.Equal(0, gamepad);
+        Host.Run(0.1f);
+        Tap(Gamepad.current.buttonSouth);
+        Assert.Equal(1, gamepad);
+        Assert.False(switcher.usingKeyboardMouse);
+
+        Host.Run(0.1f);
+        Tap(Mouse.current.leftButton);
+        Assert.Equal(2, keyboardMouse);
+        Host.Run(0.1f);
+        Devices.Move(Gamepad.current.leftStick, new Vector2(0, 0.6f));
+        Host.Frame();
+        Assert.Equal(2, gamepad);
     }
 
     [Fact]
