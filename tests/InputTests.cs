@@ -124,6 +124,22 @@ public class InputTests
     }
 
     [Fact]
+    public void ObjectRotate()
+    {
+        ObjectRotate rotate = Scene.Make<ObjectRotate>("Sign", r => r.transform.rotation = Quaternion.Euler(0, 40, 0));
+        Host.Run(1.1f);
+        Assert.Equal(Quaternion.Euler(0, 0, 30), rotate.transform.rotation);
+
+        Tap(Keyboard.current.spaceKey);
+        Host.Run(1.1f);
+        Assert.Equal(Quaternion.identity, rotate.transform.rotation);
+
+        rotate.ToggleShakeState();
+        Host.Run(1.1f);
+        Assert.Equal(Quaternion.Euler(0, 0, 30), rotate.transform.rotation);
+    }
+
+    [Fact]
     public void PauseMenuManager()
     {
         InputAction pause = new InputAction("Pause", binding: "<Gamepad>/start");
