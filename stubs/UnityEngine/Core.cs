@@ -226,6 +226,12 @@ namespace UnityEngine
 
 namespace UnityEngine.Serialization
 {
+    // An empty namespace is not emitted, so it holds this one type for `using UnityEngine.Serialization;` to bind.
+    [System.AttributeUsage(System.AttributeTargets.Field, AllowMultiple = true)]
+    public sealed class FormerlySerializedAsAttribute : System.Attribute
+    {
+        public FormerlySerializedAsAttribute(string oldName) { }
+    }
 }
 
 namespace UnityEngine.Rendering

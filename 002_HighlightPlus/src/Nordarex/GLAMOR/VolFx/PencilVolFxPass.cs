@@ -29,6 +29,8 @@ namespace Nordarex.GLAMOR.VolFx
 		{ 
 
 			ghostRT = new RenderTarget().Allocate("ghostRT");
+			bloomRT = new RenderTarget().Allocate("bloomRT");
+			bloomRT2 = new RenderTarget().Allocate("bloomRT2");
 			
 			_rtTMP = new RenderTarget().Allocate("_rtTMP"); //colorbuffer for this pass
 			

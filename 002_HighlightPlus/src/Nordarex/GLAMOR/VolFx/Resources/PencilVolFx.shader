@@ -1,0 +1,1 @@
+// Placeholder for the PencilVolFx shader: the shader code is not part of this project; Resources.Load<Shader>("PencilVolFx") finds this file.
