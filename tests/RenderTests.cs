@@ -233,4 +233,42 @@ public class RenderTests
         Host.Frame();
         Assert.Equal(Color.HSVToRGB(Mathf.PingPong(1.26f * 0.1f, 1f), 1f, 1f), renderer.sharedMaterial.GetColor("_EmissionColor"));
     }
+
+    [Fact]
+    public void BombAnimation()
+    {
+        Material blink = new Material(Resources.Load<Shader>("PencilVolFx")) { name = "Blink" };
+        MeshRenderer body = null;
+        int explosions = 0;
+        BombAnimation bomb = Scene.Make<BombAnimation>("Bomb", b =>
+        {
+            (body = b.gameObject.AddComponent<MeshRenderer>()).sharedMaterial = new Material(blink) { name = "Body" };
+            b.meshRenderers = new[] { body };
+            b.blinkMaterial = blink;
+            b.explosionEvent.AddListener(() => explosions++);
+        });
+        Host.Frame();
+        Material own = body.sharedMaterial; // Start gave the renderer its own instance
+        Assert.Equal("Body (Instance)", own.name);
+
+        bomb.StartAnimation();
+        Host.Frame();
+        Assert.Same(blink, body.sharedMaterial);
+        Host.Run(0.1f);
+        Assert.Same(own, body.sharedMaterial);
+        Host.Run(0.38f); // 0.5 s in
+        Assert.Equal(0.8f, bomb.transform.localScale.x, 3);
+        Host.Run(0.5f);
+        Assert.Equal(1.2f, bomb.transform.localScale.x, 3);
+
+        Host.Run(2.48f);
+        Assert.Equal(0, explosions);
+        Host.Run(0.04f); // 3.5 s in: explosion, then back to the start
+        Assert.Equal(1, explosions);
+        Assert.Equal(Vector3.one, bomb.transform.localScale);
+        Assert.Same(own, body.sharedMaterial);
+        Host.Run(1f);
+        Assert.Equal(1, explosions);
+        Assert.Same(own, body.sharedMaterial);
+    }
 }
