@@ -382,7 +382,12 @@ namespace UnityEngine
         private float this[int row, int column]
         {
             get { return m == null ? (row == column ? 1f : 0f) : m[row * 4 + column]; }
-            set { if (m == null) m = new float[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 }; m[row * 4 + column] = value; }
+            set
+            {
+                // Copied on write, so a copy of the struct never shares its values.
+                m = m == null ? new float[] { 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1 } : (float[])m.Clone();
+                m[row * 4 + column] = value;
+            }
         }
 
         public static Matrix4x4 identity => new Matrix4x4();
