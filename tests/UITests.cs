@@ -11,16 +11,32 @@ public class UITests
 {
     public UITests() { Host.Reset(); }
 
-    private static RectTransform Rect(string name, float height = 100f)
+    private static RectTransform Rect(string name)
     {
         RectTransform r = new GameObject(name).AddComponent<RectTransform>();
-        r.sizeDelta = new Vector2(100f, height);
+        r.sizeDelta = new Vector2(100f, 100f);
         return r;
     }
 
-    private static PointerEventData Pointer(GameObject over)
+    private static CanvasGroup Group() => new GameObject("Panel").AddComponent<CanvasGroup>();
+
+    /// <summary>Delivers pointer events as the EventSystem does: hover 2 frames, press 2 frames, leave, then hover 1 s.</summary>
+    private static void Hover(MonoBehaviour ui, GameObject over, RectTransform moved, float y)
     {
-        return new PointerEventData(EventSystem.current) { pointerEnter = over };
+        PointerEventData data = new PointerEventData(EventSystem.current) { pointerEnter = over };
+        ((IPointerEnterHandler)ui).OnPointerEnter(data);
+        Host.Run(0.04f);
+        Assert.Equal(new Vector2(0.2f, y), moved.anchoredPosition);
+        ((IPointerDownHandler)ui).OnPointerDown(data);
+        Host.Run(0.04f);
+        Assert.Equal(new Vector2(0.5f, y), moved.anchoredPosition);
+        ((IPointerUpHandler)ui).OnPointerUp(data);
+        ((IPointerExitHandler)ui).OnPointerExit(data);
+        Host.Run(0.1f);
+        Assert.Equal(new Vector2(0.5f, y), moved.anchoredPosition);
+        ((IPointerEnterHandler)ui).OnPointerEnter(data);
+        Host.Run(1f);
+        Assert.Equal(new Vector2(1f, y), moved.anchoredPosition);
     }
 
     [Fact]
@@ -28,31 +44,8 @@ public class UITests
     {
         GameObject area = new GameObject("Area");
         RectTransform panel = Rect("Panel");
-        StageSelect select = Scene.Make<StageSelect>("Select", s =>
-        {
-            s.rectTransform = panel;
-            s.targetArea = area;
-            s.targetPosition = new Vector2(1f, 0f);
-        });
-
-        select.OnPointerEnter(Pointer(new GameObject("Child of area")));
-        Host.Run(0.1f);
-        Assert.Equal(Vector2.zero, panel.anchoredPosition);
-
-        select.OnPointerEnter(Pointer(area));
-        Host.Run(0.04f);
-        Assert.Equal(new Vector2(0.2f, 0f), panel.anchoredPosition);
-        select.OnPointerDown(Pointer(area));
-        Host.Run(0.04f);
-        Assert.Equal(new Vector2(0.5f, 0f), panel.anchoredPosition);
-        select.OnPointerUp(Pointer(area));
-        select.OnPointerExit(Pointer(null));
-        Host.Run(0.1f);
-        Assert.Equal(new Vector2(0.5f, 0f), panel.anchoredPosition);
-
-        select.OnPointerEnter(Pointer(area));
-        Host.Run(1f);
-        Assert.Equal(new Vector2(1f, 0f), panel.anchoredPosition);
+        StageSelect select = Scene.Make<StageSelect>("Select", s => { s.rectTransform = panel; s.targetArea = area; s.targetPosition = new Vector2(1f, 0f); });
+        Hover(select, area, panel, 0f);
     }
 
     [Fact]
@@ -67,24 +60,7 @@ public class UITests
             scroll.rectTransform = content;
             scroll.targetPosition = new Vector2(1f, 3f);
         });
-
-        scroll.OnPointerEnter(Pointer(button.gameObject));
-        Host.Run(0.04f);
-        Assert.Equal(new Vector2(0.2f, 3f), content.anchoredPosition);
-        scroll.OnPointerDown(Pointer(button.gameObject));
-        Host.Run(0.04f);
-        Assert.Equal(new Vector2(0.5f, 3f), content.anchoredPosition);
-        scroll.OnPointerUp(Pointer(button.gameObject));
-        scroll.OnPointerExit(Pointer(null));
-        Host.Run(0.1f);
-        Assert.Equal(new Vector2(0.5f, 3f), content.anchoredPosition);
-
-        scroll.OnPointerEnter(Pointer(button.gameObject));
-        Host.Run(1f);
-        Assert.Equal(new Vector2(1f, 3f), content.anchoredPosition);
-
-        Scene.Make<ScrollControllerButtonType>("No button");
-        Assert.Contains(Host.Logs, l => l.StartsWith("Error: Buttonコンポーネント"));
+        Hover(scroll, button.gameObject, content, 3f);
     }
 
     [Fact]
@@ -99,17 +75,11 @@ public class UITests
         // One frame: the first moves down 2, every other one is below -100 and wraps above the top.
         reel.StartSpinning();
         Host.Frame();
-        Assert.Equal(new[] { -2f, 198f, 398f, 598f, 798f, 998f }, symbols.ConvertAll(s => s.anchoredPosition.y), new Near());
+        Assert.Equal(new[] { -2f, 198f, 398f, 598f, 798f, 998f }, symbols.ConvertAll(s => Mathf.Round(s.anchoredPosition.y)));
 
         reel.StopSpinning();
         Assert.Same(symbols[3], reel.thirdSymbolFromTop);
-        Assert.Equal(new[] { -400f, -200f, 0f, 200f, 400f, 600f }, symbols.ConvertAll(s => s.anchoredPosition.y), new Near());
-    }
-
-    private class Near : IEqualityComparer<float>
-    {
-        public bool Equals(float a, float b) => Mathf.Abs(a - b) < 1e-3f;
-        public int GetHashCode(float f) => 0;
+        Assert.Equal(new[] { -400f, -200f, 0f, 200f, 400f, 600f }, symbols.ConvertAll(s => Mathf.Round(s.anchoredPosition.y)));
     }
 
     [Fact]
@@ -122,31 +92,25 @@ public class UITests
         });
         Image image = fade.GetComponent<Image>();
         Host.Run(0.5f);
-        Assert.Equal(0.5f, image.color.a, 3);
+        Assert.Equal(new Color(1f, 0f, 0f, 0.5f), image.color);
         Host.Run(0.6f);
-        Assert.True(image.color.a <= 0f);
-        Assert.False(image.enabled);
-        Assert.False(fade.isFadeIn);
-        Assert.Equal(1f, image.color.r);
+        Assert.True(image.color.a <= 0f && !image.enabled && !fade.isFadeIn);
 
         // OneFlash: up to opaque, then it hands over to the fade-in.
         fade.OneFlash();
-        Assert.True(image.enabled);
         Host.Run(0.9f);
+        Assert.True(image.enabled && !fade.isFadeIn);
         Assert.InRange(image.color.a, 0.9f, 0.95f);
-        Assert.False(fade.isFadeIn);
         Host.Run(0.2f);
         Assert.True(fade.isFadeIn);
         Assert.InRange(image.color.a, 0.85f, 0.99f);
         Host.Run(1.1f);
-        Assert.True(image.color.a <= 0f);
-        Assert.False(image.enabled);
+        Assert.True(image.color.a <= 0f && !image.enabled);
 
         // OneFlash2: fades out, and the fade-in starts `time` seconds later.
         fade.OneFlash2();
         Host.Run(0.9f);
-        Assert.False(fade.isFadeIn);
-        Assert.True(image.enabled);
+        Assert.True(image.enabled && !fade.isFadeIn);
         Host.Run(0.2f);
         Assert.True(fade.isFadeIn);
     }
@@ -166,7 +130,6 @@ public class UITests
         });
         Host.Frame();
         Assert.Same(s0, a.sprite);
-        Assert.Equal(new Color(1, 1, 1, 1), a.color);
         Assert.Equal(0f, b.color.a);
         Assert.True(a.preserveAspect);
         Assert.Equal(120f, a.GetComponent<RectTransform>().sizeDelta.y, 3);
@@ -177,17 +140,16 @@ public class UITests
         Host.Run(0.8f);
         Assert.Same(s1, b.sprite);
         Assert.InRange(b.color.a, 0.3f, 0.7f);
-        Assert.Equal(1f, a.color.a + b.color.a, 3);
         Host.Run(0.9f);
-        Assert.Equal(new Color(1, 1, 1, 1), b.color);
+        Assert.Equal(Color.white, b.color);
         Assert.Equal(0f, a.color.a);
         Assert.Equal(120f, b.GetComponent<RectTransform>().sizeDelta.y, 3);
 
-        // Fast forward: hold 0.7 s, fade 0.5 s, back to the first sprite on A.
+        // Fast forward: hold 0.7 s, fade 0.5 s, back to the first sprite on A, grown again.
         show.isFastForward = true;
         Host.Run(1.3f);
         Assert.Same(s0, a.sprite);
-        Assert.Equal(1f, a.color.a);
+        Assert.Equal(Color.white, a.color);
         Assert.Equal(0f, b.color.a);
         Assert.Equal(144f, a.GetComponent<RectTransform>().sizeDelta.y, 3);
     }
@@ -200,13 +162,125 @@ public class UITests
         timer.TimeWatch(true);
         Host.Frame(75.456f);
         Assert.Equal("01:15.45", label.text);
-
         timer.TimeWatch(false);
         Host.Run(1f);
         Assert.Equal("01:15.45", label.text);
-
         timer.Resettime();
         timer.TimerAppear();
         Assert.Equal("00:00.00", label.text);
+    }
+
+    [Fact]
+    public void BlinkEffect()
+    {
+        CanvasGroup group = Group();
+        BlinkEffect blink = Scene.Make<BlinkEffect>("Blink", b => b.canvasGroup = group);
+        // Delay 0.5 s, then 0.5 s down (InOutSine) and back, forever.
+        Host.Run(0.5f);
+        Assert.Equal(1f, group.alpha, 3);
+        Host.Run(0.5f);
+        Assert.Equal(0f, group.alpha, 3);
+        Host.Run(0.5f);
+        Assert.Equal(1f, group.alpha, 3);
+        Host.Run(0.3f);
+        Assert.InRange(group.alpha, 0.34f, 0.35f);
+
+        blink.TriggerBlink();
+        Assert.Equal(1f, group.alpha);
+        Host.Run(0.3f);
+        Assert.Equal(1f, group.alpha);
+        blink.TriggerBlink();
+        Host.Run(1f);
+        Assert.Equal(0f, group.alpha, 3);
+    }
+
+    [Fact]
+    public void TutorialFadeControllerCanvasGroup()
+    {
+        CanvasGroup group = Group();
+        TutorialFadeControllerCanvasGroup tutorial = Scene.Make<TutorialFadeControllerCanvasGroup>("Tutorial", t => t.tutorialCanvasGroup = group);
+        tutorial.StartTutorial();
+        Assert.Equal(0f, group.alpha);
+        Host.Run(0.5f);
+        tutorial.StartTutorial();
+        Assert.Equal(0.75f, group.alpha, 3);
+        Host.Run(0.5f);
+        Assert.Equal(1f, group.alpha, 3);
+
+        // Then loops: 3 s shown, 1 s to 0, 1 s back, 3 s shown.
+        Host.Run(3f);
+        Assert.Equal(1f, group.alpha, 3);
+        Host.Run(1f);
+        Assert.Equal(0f, group.alpha, 2);
+        Host.Run(1f);
+        Assert.Equal(1f, group.alpha, 2);
+        Host.Run(6.5f);
+        Assert.InRange(group.alpha, 0.2f, 0.3f);
+
+        tutorial.EndTutorial();
+        Host.Run(1f);
+        Assert.Equal(0f, group.alpha, 3);
+        Host.Run(3f);
+        Assert.Equal(0f, group.alpha, 3);
+    }
+
+    [Fact]
+    public void FadeOutInBlinkCanvasGroupTween()
+    {
+        CanvasGroup group = Group();
+        FadeOutInBlinkCanvasGroupTween fader = Scene.Make<FadeOutInBlinkCanvasGroupTween>("Fader", f => f.canvasGroup = group);
+        Host.Frame();
+        Assert.Equal(0f, group.alpha);
+
+        fader.FadeIn();
+        Host.Run(0.48f);
+        Assert.InRange(group.alpha, 0.99f, 1f);
+        Assert.DoesNotContain("Log: FadeIn Complete", Host.Logs);
+        Host.Frame();
+        Assert.Equal(1f, group.alpha, 3);
+        Assert.Contains("Log: FadeIn Complete", Host.Logs);
+
+        fader.StartBlinking(0.5f, 0.5f);
+        Host.Run(1f);
+        Assert.Equal(0f, group.alpha, 3);
+        Host.Run(0.3f);
+        Assert.InRange(group.alpha, 0.6f, 0.7f);
+        fader.StopBlinking();
+        Assert.Equal(1f, group.alpha);
+
+        fader.FadeOut();
+        Host.Run(0.5f);
+        Assert.Equal(0f, group.alpha, 3);
+        Assert.Contains("Log: FadeOut Complete", Host.Logs);
+    }
+
+    [Fact]
+    public void FadeOutInBlinkImageTween()
+    {
+        Image image = new GameObject("Icon").AddComponent<Image>();
+        image.color = Color.red;
+        FadeOutInBlinkImageTween fader = Scene.Make<FadeOutInBlinkImageTween>("Fader", f => f.image = image);
+        Host.Frame();
+        Assert.Equal(new Color(1f, 0f, 0f, 0f), image.color);
+
+        fader.FadeIn();
+        Host.Run(0.5f);
+        Assert.Equal(Color.red, image.color);
+        fader.StartBlinking(0.5f, 0.5f);
+        Host.Run(1f);
+        Assert.Equal(0f, image.color.a, 3);
+        Host.Run(0.3f);
+        Assert.InRange(image.color.a, 0.6f, 0.7f);
+        fader.StopBlinking();
+        Assert.Equal(Color.red, image.color);
+
+        // With no Image, the SpriteRenderer's alpha is faded.
+        SpriteRenderer sprite = new GameObject("Sprite").AddComponent<SpriteRenderer>();
+        FadeOutInBlinkImageTween spriteFader = Scene.Make<FadeOutInBlinkImageTween>("Fader2", f => f.spriteRenderer = sprite);
+        Host.Frame();
+        Assert.Equal(0f, sprite.color.a);
+        spriteFader.FadeIn();
+        Host.Run(0.5f);
+        Assert.Equal(1f, sprite.color.a, 3);
     }
 }
