@@ -14,8 +14,6 @@ namespace UnityEngine
         public static float deltaTime => Host.InFixedUpdate ? fixedDeltaTime : Host.deltaTime;
         public static float unscaledDeltaTime => Host.unscaledDeltaTime;
         public static float time => (float)Host.time;
-        public static float unscaledTime => (float)Host.unscaledTime;
-        public static float fixedTime => (float)Host.fixedTime;
         public static int frameCount => Host.frameCount;
     }
 
@@ -112,12 +110,6 @@ namespace UnityEngine
         public override bool keepWaiting => predicate();
     }
 
-    public class UnityException : Exception
-    {
-        public UnityException() { }
-        public UnityException(string message) : base(message) { }
-    }
-
     // ---- inspector attributes: no run-time behaviour ----
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -207,8 +199,6 @@ namespace UnityEngine
         public static Color color = Color.white;
 
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 
     public partial class Renderer : Component
