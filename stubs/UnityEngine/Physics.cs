@@ -186,7 +186,7 @@ namespace UnityEngine
     {
         internal static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
-        /// <summary>Set as Host.PhysicsStep: moves the bodies on active objects.</summary>
+        /// <summary>The host's physics step after each FixedUpdate: moves the bodies on active objects.</summary>
         internal static void Step()
         {
             foreach (GameObject go in Host.SceneObjects().Where(g => g.activeInHierarchy))
