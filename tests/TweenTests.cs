@@ -181,16 +181,14 @@ public class TweenTests
     [Fact]
     public void TackleActionA()
     {
-        var target = Scene.Object("target", new Vector3(4f, 0f, 0f), "Enemy");
+        GameObject[] targets = { Scene.Object("a", new Vector3(4f, 0f, 0f), "Enemy"), Scene.Object("b", new Vector3(0f, 0f, 4f), "Enemy") };
         var t = Scene.Make<TackleActionA>("tackler", c => { c.targetTag = "Enemy"; c.moveSpeed = 1f; c.stopTime = 0.5f; });
-        Host.Run(1f);
-        target.transform.position = new Vector3(0f, 0f, 4f); // looked up again only moveSpeed + 2 x stopTime in
-        Host.Run(0.9f);
-        Near(new Vector3(3.9f, 0f, 0f), t.transform.position, 0.1f); // a new DOMove each frame closes in gradually
-        Near(Vector3.right, t.transform.forward);
-        Host.Run(4f);
-        Near(new Vector3(0f, 0f, 4f), t.transform.position, 0.02f);
-        Assert.True(t.transform.forward.z > 0.7f);
+        Host.Run(1.02f);
+        GameObject reached = targets.Single(g => Vector3.Distance(g.transform.position, t.transform.position) < 0.01f);
+        Near(reached.transform.position.normalized, t.transform.forward);
+        reached.transform.position = new Vector3(-4f, 0f, 0f); // the next leg goes to either, both away from here
+        Host.Run(2f); // stopTime, stopTime, then the next leg
+        Assert.Single(targets, g => Vector3.Distance(g.transform.position, t.transform.position) < 0.01f);
     }
 
     [Fact]

@@ -24,17 +24,16 @@ public class TackleActionA : MonoBehaviour
 
     void Update()
     {
-        // Runs every frame while isMoving is true, so a DOMove is started on each of those frames.
+        // One DOMove a leg: isMoving is cleared as the leg starts and set again for the next one.
         if (isMoving)
         {
+            isMoving = false;
             // ターゲットに向かって移動
             transform.DOMove(targetPosition, moveSpeed).SetEase(moveEase).OnComplete(() =>
             {
                 // 到達後、停止時間を置いて停止し、さらに停止時間後に次の目標を探して再び移動を開始
                 DOVirtual.DelayedCall(stopTime, () =>
                 {
-                    // isMoving becomes false only stopTime after arrival, then true again after
-                    // another stopTime.
                     isMoving = false; // 移動を停止
                     DOVirtual.DelayedCall(stopTime, () =>
                     {
