@@ -156,10 +156,17 @@ public class CoreJobsTests
         Assert.Equal(new Vector3(10, 20, Mathf.Sin(2f) * 30f), rock.transform.localEulerAngles);
         Host.Run(1f);
         Assert.Equal(360f + Mathf.Sin(4f) * 30f, rock.transform.localEulerAngles.z, 3);
-        rock.StopRocking();
-        Host.Run(5f);
+        rock.StopRocking(); // at a negative tilt, about -22.7 degrees
+        float Tilt() { float z = rock.transform.localEulerAngles.z; return z > 180f ? 360f - z : z; }
+        float stopped = Tilt();
+        for (int i = 0; i < 250; i++)
+        {
+            Host.Frame();
+            Assert.InRange(Tilt(), 0f, stopped + 0.01f);
+        }
+        Assert.Equal(0f, Tilt(), 2);
         Vector3 e = rock.transform.localEulerAngles;
-        Assert.Equal(new[] { 10f, 20f, 0f }, new[] { e.x, e.y, e.z }.Select(v => Mathf.Round(v)));
+        Assert.Equal(new[] { 10f, 20f }, new[] { e.x, e.y }.Select(v => Mathf.Round(v)));
     }
 
     [Fact]

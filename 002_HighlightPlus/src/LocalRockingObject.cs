@@ -41,9 +41,7 @@ public class LocalRockingObject : MonoBehaviour
             {
                 // 滑らかに元の状態に戻る
                 Vector3 targetRotation = new Vector3(originalRotation.x, originalRotation.y, 0);
-                // Euler angles near 360 are blended as plain numbers, so returning from a small
-                // negative tilt, stored as about 359.5, travels the long way.
-                transform.localEulerAngles = Vector3.Slerp(transform.localEulerAngles, targetRotation, rockingSpeed * Time.deltaTime);
+                transform.localRotation = Quaternion.Slerp(transform.localRotation, Quaternion.Euler(targetRotation), rockingSpeed * Time.deltaTime);
             }
 
             yield return null;

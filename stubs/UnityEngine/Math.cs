@@ -92,32 +92,6 @@ namespace UnityEngine
             return current + d / m * maxDistanceDelta;
         }
 
-        /// <summary>Spherical interpolation: direction by angle, length linearly.</summary>
-        public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
-        {
-            t = Mathf.Clamp01(t);
-            float la = a.magnitude, lb = b.magnitude;
-            if (la < 1e-6f || lb < 1e-6f) return LerpUnclamped(a, b, t);
-            Vector3 na = a / la, nb = b / lb;
-            float dot = Mathf.Clamp(Dot(na, nb), -1f, 1f);
-            float theta = (float)Math.Acos(dot);
-            Vector3 dir;
-            if (theta < 1e-5f)
-            {
-                dir = LerpUnclamped(na, nb, t).normalized;
-            }
-            else
-            {
-                Vector3 axis = Cross(na, nb);
-                if (axis.sqrMagnitude < 1e-10f)
-                {
-                    axis = Cross(na, Math.Abs(na.x) < 0.9f ? right : up);
-                }
-                dir = Quaternion.AngleAxis(theta * Mathf.Rad2Deg * t, axis) * na;
-            }
-            return dir * (la + (lb - la) * t);
-        }
-
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
