@@ -131,7 +131,7 @@ public class DashSlimeTests
     {
         GameObject prefab = Host.Prefab("slime");
         prefab.tag = "Slime";
-        prefab.AddComponent<SlimeController>();
+        prefab.AddComponent<SlimeController>().bounceCount = 3;
         var s = Scene.Make<SlimeController>("slime", c => c.slimePrefab = prefab);
         Assert.InRange(PeakY(s.transform, 0.5f), 6.95f, 7.01f);
         Assert.InRange(PeakY(s.transform, 0.5f), 6.95f, 7.01f);
@@ -148,6 +148,8 @@ public class DashSlimeTests
         s.Split();
         Assert.Single(Host.Logs, l => l.StartsWith("Log:"));
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("Slime").Length);
+        for (int hop = 0; hop < 3; hop++) Assert.InRange(PeakY(clones[0].transform, 0.5f), 7.05f, 7.11f);
+        Assert.InRange(PeakY(clones[0].transform, 0.5f), 0.09f, 0.11f); // bounceCount 3: three hops
     }
 
     [Fact]

@@ -74,8 +74,6 @@ public class SlimeController : MonoBehaviour
         {
             // Children always start able to split, whatever this slime's state is.
             newSlimeController.canSplit = true; // 子スライムが再度分裂可能に
-            // The child's own Start also calls BounceAnimation, so its hop may be started twice.
-            newSlimeController.BounceAnimation(); // 子スライムも跳ねる
         }
     }
 
