@@ -128,6 +128,7 @@ public class PhysicsTests
             m.transform.position = new Vector3(0, 5, 0);
             m.gameObject.AddComponent<Rigidbody>();
             m.groundLayer = 1 << 8;
+            m.homingSpeed = 3f;
             m.onIgnite.AddListener(() => ignites++);
         });
 
@@ -139,7 +140,10 @@ public class PhysicsTests
         float y = axe.transform.position.y;
         Assert.InRange(y, 0f, 1f);
 
-        Host.Run(2f);
+        Vector3 at = axe.transform.position;
+        for (int i = 0; i < 150 && axe.transform.position == at; i++) Host.Frame();
+        Assert.Equal(3f * 0.02f, Flat(axe.transform.position - at).magnitude, 2); // the first slide step, at homingSpeed
+        Host.Run(0.5f);
         float d1 = Flat(player.transform.position - axe.transform.position).magnitude;
         Host.Run(0.5f);
         float d2 = Flat(player.transform.position - axe.transform.position).magnitude;

@@ -117,6 +117,7 @@ public class HomingAxeMissile : MonoBehaviour
             // target.
             dir.y = 0; // 水平方向に補正
             homingDirection = dir.normalized;
+            currentSpeed = homingSpeed; // 追尾はhomingSpeedから加速
 
             // 出現時に水平方向に向かせる
             transform.rotation = Quaternion.LookRotation(homingDirection, Vector3.up);
