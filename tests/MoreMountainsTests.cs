@@ -58,6 +58,10 @@ public class MoreMountainsTests
         Assert.Equal(500, manager.PlayerMoney);
         Assert.Equal(3, manager.DungeonHierarchy);
         Assert.Equal("Stage1", manager.SaveScene);
+
+        Assert.Equal("1", manager.SerectStageCheck());
+        manager.SerectStage("Stage3");
+        Assert.Equal("Stage3", manager.SerectStageCheck());
     }
 
     [Fact]

@@ -274,7 +274,7 @@ namespace MoreMountains.InventoryEngine
         }
         public string SerectStageCheck() 
         {
-            SelectSTAGE = ES3.Load<string>("SerectStageName", "1");
+            SelectSTAGE = ES3.Load<string>("SerectStageName", defaultValue: "1");
 
             return SelectSTAGE;
         }
@@ -285,7 +285,7 @@ namespace MoreMountains.InventoryEngine
         }
         public string NextAdvSceneNameCheck()
         {
-            NextAdvSceneName = ES3.Load<string>("NextAdvSceneName", "1");
+            NextAdvSceneName = ES3.Load<string>("NextAdvSceneName", defaultValue: "1");
 
             return NextAdvSceneName;
         }
