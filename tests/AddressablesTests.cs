@@ -39,18 +39,24 @@ public class AddressablesTests
             l.transform.rotation = Quaternion.Euler(0, 90, 0);
         });
         loader.LoadAndInstantiatePrefab();
-        loader.LoadAndInstantiatePrefab();
         Host.Frame();
         Assert.Empty(Named("Crate(Clone)"));
         Host.Frame();
-        GameObject[] clones = Named("Crate(Clone)");
-        Assert.Equal(2, clones.Length);
-        Assert.Equal(new Vector3(1, 2, 3), clones[0].transform.position);
-        Assert.Equal(90f, clones[0].transform.eulerAngles.y, 3);
+        GameObject clone = Assert.Single(Named("Crate(Clone)"));
+        Assert.Equal(new Vector3(1, 2, 3), clone.transform.position);
+        Assert.Equal(90f, clone.transform.eulerAngles.y, 3);
 
-        loader.UnloadPrefab(clones[0]);
+        Assert.Throws<System.Exception>(() => loader.LoadAndInstantiatePrefab()); // still loaded
+        Assert.Contains(Host.Logs, l => l.StartsWith("Error: Attempting to load AssetReference"));
+        Host.Run(0.04f);
+        Assert.Single(Named("Crate(Clone)"));
+
+        loader.UnloadPrefab(clone);
         Host.Frame();
-        Assert.True(clones[0] == null);
+        Assert.True(clone == null);
+        loader.LoadAndInstantiatePrefab();
+        Host.Run(0.04f);
+        Assert.Single(Named("Crate(Clone)"));
 
         loader.prefabReference = new AssetReference("Missing");
         loader.LoadAndInstantiatePrefab();

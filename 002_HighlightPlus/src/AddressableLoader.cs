@@ -11,7 +11,8 @@ public class AddressableLoader : MonoBehaviour
     }
     #region プレハブ ロード＆インスタンシエイト
     /// <summary>
-    /// Each call starts a new load and spawns another instance; repeated calls are not collapsed.
+    /// Loads once: a second call before UnloadPrefab gets Addressables' already-loaded error and
+    /// spawns nothing.
     /// </summary>
     public void LoadAndInstantiatePrefab()
     {
@@ -35,9 +36,9 @@ public class AddressableLoader : MonoBehaviour
     // プレハブのアンロード
     public void UnloadPrefab(GameObject instance)
     {
-        // Releases through the AssetReference, which expects an instance made by Addressables
-        // instantiation.
-        prefabReference.ReleaseInstance(instance);
+        // The instance is a plain Instantiate clone: destroy it, then release the loaded asset.
+        Destroy(instance);
+        prefabReference.ReleaseAsset();
     }
     #endregion
 }

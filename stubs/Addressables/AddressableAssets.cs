@@ -1,8 +1,9 @@
 // Stand-in for Addressables' UnityEngine.AddressableAssets (AssetReference, Addressables) and the content catalogue it loads from (StandIn.Catalog).
 // An AssetReference names a key that a test or the example registers with Catalog.Add, as building the catalogue does; a key with no
-// asset of the asked type gives a Failed handle. A second LoadAssetAsync on an AssetReference while an earlier handle is valid starts
-// another load with its own handle (loads are not collapsed); each handle is released on its own. ReleaseInstance destroys the instance
-// and, when InstantiateAsync made it, releases that handle; releasing an InstantiateAsync handle destroys its instance.
+// asset of the asked type gives a Failed handle. An AssetReference loads once: LoadAssetAsync while its handle is valid logs an error and
+// returns an invalid handle, until ReleaseAsset (or Addressables.Release of that handle) releases it. ReleaseInstance releases and
+// destroys only an instance that InstantiateAsync made, and returns false for any other object, destroying nothing; releasing an
+// InstantiateAsync handle destroys its instance.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,6 +18,7 @@ namespace UnityEngine.AddressableAssets
     public class AssetReference
     {
         [SerializeField] private string assetKey = "";
+        private Operation operation;
 
         public AssetReference() { }
 
@@ -24,12 +26,29 @@ namespace UnityEngine.AddressableAssets
 
         public AsyncOperationHandle<TObject> LoadAssetAsync<TObject>()
         {
+            if (operation != null && operation.valid)
+            {
+                Debug.LogError("Attempting to load AssetReference that has already been loaded.");
+                return default(AsyncOperationHandle<TObject>);
+            }
             string key = assetKey;
-            return new AsyncOperationHandle<TObject>(Catalog.Start(() =>
+            operation = Catalog.Start(() =>
             {
                 Object asset = Catalog.Find(key);
                 return asset is TObject ? asset : null;
-            }));
+            });
+            return new AsyncOperationHandle<TObject>(operation);
+        }
+
+        public void ReleaseAsset()
+        {
+            if (operation == null || !operation.valid)
+            {
+                Debug.LogWarning("Cannot release a null or unloaded asset.");
+                return;
+            }
+            operation.Release();
+            operation = null;
         }
 
         public AsyncOperationHandle<GameObject> InstantiateAsync(Vector3 position, Quaternion rotation, Transform parent = null)
@@ -38,8 +57,6 @@ namespace UnityEngine.AddressableAssets
             return new AsyncOperationHandle<GameObject>(Catalog.Start(() =>
                 Catalog.Find(key) is GameObject asset ? Object.Instantiate(asset, position, rotation, parent) : null, true));
         }
-
-        public bool ReleaseInstance(GameObject instance) => Addressables.ReleaseInstance(instance);
     }
 
     public static class Addressables
@@ -48,12 +65,7 @@ namespace UnityEngine.AddressableAssets
 
         public static bool ReleaseInstance(GameObject instance)
         {
-            if (instance == null) return false;
-            if (!Catalog.made.TryGetValue(instance, out Operation op))
-            {
-                Object.Destroy(instance);
-                return false;
-            }
+            if (instance == null || !Catalog.made.TryGetValue(instance, out Operation op)) return false;
             op.Release();
             return true;
         }

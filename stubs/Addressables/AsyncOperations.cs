@@ -1,6 +1,7 @@
 // Stand-in for Addressables' UnityEngine.ResourceManagement.AsyncOperations: the handle of a load or instantiation and its status.
 // A handle completes on a later frame than the one it was asked in (StandIn.Catalog does it in the host's tick), never inside the call;
-// a Completed handler added after completion runs at once. Release makes the handle invalid (IsValid false) for every copy of it.
+// a Completed handler added after completion runs at once; adding one to an invalid (default) handle throws. Release makes the handle
+// invalid (IsValid false) for every copy of it.
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -68,6 +69,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         {
             add
             {
+                if (op == null) throw new Exception("Attempting to use an invalid operation handle");
                 AsyncOperationHandle<TObject> self = this;
                 op.Listen(value, () => value(self));
             }
