@@ -190,8 +190,10 @@ public class UITests
         Host.Run(0.3f);
         Assert.Equal(1f, group.alpha);
         blink.TriggerBlink();
+        Host.Run(0.3f);
+        blink.TriggerBlink(); // in its start delay, the blink is playing: this stops it
         Host.Run(1f);
-        Assert.Equal(0f, group.alpha, 3);
+        Assert.Equal(1f, group.alpha);
     }
 
     [Fact]

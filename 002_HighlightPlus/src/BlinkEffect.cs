@@ -44,7 +44,6 @@ public class BlinkEffect : MonoBehaviour
 
     public void TriggerBlink()
     {
-        // A tween still in its start delay is not playing, so toggling then starts a second one.
         if (blinkTween == null || !blinkTween.IsPlaying())
         {
             StartBlinking();

@@ -1,8 +1,8 @@
 // Stand-in for DOTween (DG.Tweening): the Ease enum and its curves (any member can be picked in the inspector).
 // Each family is written as its In curve; Out is In mirrored, InOut is In on the first half and Out on the second.
-// Back overshoots by 1.70158; Elastic swings past both ends; Bounce settles in four hops. Flash is this stand-in's
-// own curve: the value blinks between start (0) and end (1) twice, ending at end; In/Out/InOut bunch the blinks
-// toward the end, the start or both ends.
+// Back overshoots by 1.70158 (InOutBack by 1.70158 x 1.525, as DOTween scales it); Elastic swings past both ends;
+// Bounce settles in four hops. Flash is this stand-in's own curve: the value blinks between start (0) and end (1)
+// twice, ending at end; In/Out/InOut bunch the blinks toward the end, the start or both ends.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -40,11 +40,13 @@ namespace DG.Tweening
             {
                 case 0: return In(family, t);
                 case 1: return 1f - In(family, 1f - t);
-                default: return t < 0.5f ? In(family, 2f * t) / 2f : 1f - In(family, 2f - 2f * t) / 2f;
+                default:
+                    const float s = 1.70158f * 1.525f;
+                    return t < 0.5f ? In(family, 2f * t, s) / 2f : 1f - In(family, 2f - 2f * t, s) / 2f;
             }
         }
 
-        static float In(int family, float t)
+        static float In(int family, float t, float overshoot = 1.70158f)
         {
             switch (family)
             {
@@ -53,7 +55,7 @@ namespace DG.Tweening
                 case 5: return t <= 0f ? 0f : Mathf.Pow(2f, 10f * t - 10f);
                 case 6: return 1f - Mathf.Sqrt(Mathf.Max(0f, 1f - t * t));
                 case 7: return t <= 0f || t >= 1f ? t : -Mathf.Pow(2f, 10f * t - 10f) * Mathf.Sin((10f * t - 10.75f) * 2f * Mathf.PI / 3f);
-                case 8: return t * t * (2.70158f * t - 1.70158f);
+                case 8: return t * t * ((overshoot + 1f) * t - overshoot);
                 default: return 1f - OutBounce(1f - t);
             }
         }

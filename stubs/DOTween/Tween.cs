@@ -5,7 +5,7 @@
 //   the tween pass itself (say in an OnComplete) ticks first on the next frame.
 // - A tween reads its start value on its first tick after its delay; a Sequence's segment when the Sequence
 //   reaches it. Loops replay those values (Incremental moves them on by one change a loop).
-// - SetDelay waits only before the first loop. IsPlaying() is false while the delay is waited out, and when
+// - SetDelay waits only before the first loop. IsPlaying() is true while the delay is waited out, false when
 //   paused, complete or killed. IsActive() stays true until the tween is killed; completion kills it.
 // - Tweeners ease OutQuad unless SetEase says otherwise (Unset too); Sequences and DOLocalJump ease Linear.
 //   A Sequence's ease bends its timeline, kept within 0..duration.
@@ -121,7 +121,7 @@ namespace DG.Tweening
 
         public bool IsActive() => !killed;
 
-        public bool IsPlaying() => !killed && !paused && !completed && (delay <= 0f || time >= delay);
+        public bool IsPlaying() => !killed && !paused && !completed;
 
         /// <summary>Holds a coroutine until the tween completes or is killed.</summary>
         public YieldInstruction WaitForCompletion() => new TweenWait(this);
