@@ -133,6 +133,26 @@ public class CreatureTests
         VerticalRound<CreatureAttackV3>(true);
     }
 
+    /// <summary>No object carries the tag: the creature still goes round and home, on the curve and vertically.</summary>
+    private void NoTarget<T>() where T : MonoBehaviour
+    {
+        foreach (bool vertical in new[] { false, true })
+        {
+            Host.Reset();
+            events.Clear();
+            Creature<T>(new Vector3(6, 0, 0), c => { Host.Set(c, "targetTag", "Enemy"); Host.Set(c, "verticalMode", vertical); });
+            Host.Run(10f);
+            Assert.StartsWith("Emerging Attacking Diving Idle", Sequence);
+            Near(new Vector3(0, -5, 0), First("Idle").pos, 0.1f);
+        }
+    }
+
+    [Fact]
+    public void CreatureAttackV3NoTarget()
+    {
+        NoTarget<CreatureAttackV3>();
+    }
+
     [Fact]
     public void CreatureAttackV4()
     {

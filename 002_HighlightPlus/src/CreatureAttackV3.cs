@@ -88,7 +88,7 @@ public class CreatureAttackV3 : MonoBehaviour
                         targetUpdated = false;
                     }
                 }
-                if (verticalMode)
+                if (verticalMode && target != null)
                 {
                     Vector3 horizontalTarget = new Vector3(target.position.x, transform.position.y, target.position.z);
                     transform.position = Vector3.MoveTowards(transform.position, horizontalTarget, emergeSpeed * Time.deltaTime);
@@ -110,7 +110,7 @@ public class CreatureAttackV3 : MonoBehaviour
                     tParam += Time.deltaTime * emergeSpeed / Vector3.Distance(p0, p2);
              
                     transform.position = CalculateBezierPoint(tParam, p0, p1, p2);
-                    if (!hasLookedAtTarget)
+                    if (!hasLookedAtTarget && target != null)
                     {
                         Vector3 directionToTarget = (target.position - transform.position).normalized;
                         transform.rotation = Quaternion.LookRotation(new Vector3(directionToTarget.x, 0, directionToTarget.z));
@@ -166,7 +166,7 @@ public class CreatureAttackV3 : MonoBehaviour
                     onDiving.Invoke();
                     Destroy(targetMarker);
                 }
-                else
+                else if (target != null)
                 {
                     Vector3 horizontalTarget = new Vector3(target.position.x, transform.position.y, target.position.z);
                     transform.position = Vector3.MoveTowards(transform.position, horizontalTarget, emergeSpeed * Time.deltaTime);
@@ -195,7 +195,7 @@ public class CreatureAttackV3 : MonoBehaviour
                     // Dive speed uses the chord from the top back to initialPosition.
                     tParam += Time.deltaTime * diveSpeed / Vector3.Distance(p0, p2);
                     transform.position = CalculateBezierPoint(tParam, p0, p1, p2);
-                    if (!hasLookedAtTarget)
+                    if (!hasLookedAtTarget && target != null)
                     {
                         Vector3 directionToTarget = (target.position - transform.position).normalized;
                         transform.rotation = Quaternion.LookRotation(new Vector3(directionToTarget.x, 0, directionToTarget.z));
@@ -218,7 +218,7 @@ public class CreatureAttackV3 : MonoBehaviour
 
     private void ShowTargetMarker()
     {
-        if (targetMarkerPrefab != null)
+        if (targetMarkerPrefab != null && target != null)
         {
             targetMarker = Instantiate(targetMarkerPrefab, target.position, Quaternion.identity);
         }
@@ -259,7 +259,7 @@ public class CreatureAttackV3 : MonoBehaviour
 
     /// <summary>
     /// Diving returns to initialPosition with the control point midway at attackHeight; rising ends
-    /// at attackHeight over the target.
+    /// at attackHeight over the target, and keeps the old end points when there is no target.
     /// </summary>
     private void SetupBezierCurve(bool diving = false)
     {
@@ -269,7 +269,7 @@ public class CreatureAttackV3 : MonoBehaviour
             p2 = initialPosition;
             p1 = new Vector3((p0.x + p2.x) / 2, attackHeight, (p0.z + p2.z) / 2);
         }
-        else
+        else if (target != null)
         {
             p2 = new Vector3(target.position.x, attackHeight, target.position.z);
             p1 = new Vector3((p0.x + p2.x) / 2, attackHeight, (p0.z + p2.z) / 2);
