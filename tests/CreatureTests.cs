@@ -174,4 +174,10 @@ public class CreatureTests
     {
         VerticalRound<CreatureAttackV4>(false);
     }
+
+    [Fact]
+    public void CreatureAttackV4NoTarget()
+    {
+        NoTarget<CreatureAttackV4>();
+    }
 }

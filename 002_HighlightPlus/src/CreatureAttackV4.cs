@@ -93,7 +93,7 @@ public class CreatureAttackV4 : MonoBehaviour
                         targetUpdated = false;
                     }
                 }
-                if (verticalMode)
+                if (verticalMode && target != null)
                 {
                     Vector3 horizontalTarget = new Vector3(target.position.x, transform.position.y, target.position.z);
                     transform.position = Vector3.MoveTowards(transform.position, horizontalTarget, emergeSpeed * Time.deltaTime);
@@ -214,7 +214,7 @@ public class CreatureAttackV4 : MonoBehaviour
 
     private void ShowTargetMarker()
     {
-        if (targetMarkerPrefab != null)
+        if (targetMarkerPrefab != null && target != null)
         {
             targetMarker = Instantiate(targetMarkerPrefab, target.position, Quaternion.identity);
         }
@@ -258,7 +258,7 @@ public class CreatureAttackV4 : MonoBehaviour
             p2 = initialPosition;
             p1 = new Vector3((p0.x + p2.x) / 2, attackHeight, (p0.z + p2.z) / 2);
         }
-        else
+        else if (target != null)
         {
             p2 = new Vector3(target.position.x, attackHeight, target.position.z);
             p1 = new Vector3((p0.x + p2.x) / 2, attackHeight, (p0.z + p2.z) / 2);
