@@ -193,17 +193,21 @@ public class CoreJobsTests
         GameObject a = Scene.Object("A", Vector3.zero), b = Scene.Object("B", Vector3.zero);
         Scene.Make<ObjectMovementController>("Controller", c => { c.selectedObjectA = a; c.selectedObjectB = b; });
         Host.Frame();
-        Quaternion right = Quaternion.Euler(-40, 180, 0);
+        Quaternion right = Quaternion.Euler(-38, 180, 0);
         for (int i = 0; i < 76; i++)
         {
             a.transform.position += Vector3.right * 0.5f;
             Host.Frame();
-            if (i == 0) Assert.Equal(180f - 2.4f, Quaternion.Angle(b.transform.rotation, right), 2);
+            if (i == 0) Assert.Equal(180f - 2.4f, Quaternion.Angle(b.transform.rotation, Quaternion.Euler(-0.5f, 180, 0)), 2);
         }
+        Host.Run(0.1f);
         Assert.Equal(right, b.transform.rotation);
-        a.transform.position += Vector3.left;
+        a.transform.position += Vector3.left * 30;
         Host.Run(2f);
-        Assert.Equal(Quaternion.Euler(40, 0, 0), b.transform.rotation);
+        Assert.Equal(Quaternion.Euler(8, 0, 0), b.transform.rotation);
+        a.transform.position += Vector3.right * 40;
+        Host.Run(2f);
+        Assert.Equal(Quaternion.Euler(-40, 180, 0), b.transform.rotation);
     }
 
     [Fact]
@@ -219,9 +223,12 @@ public class CoreJobsTests
         parent.position += Vector3.right;
         Host.Frame();
         Assert.Equal(Quaternion.identity, b.transform.localRotation);
+        a.transform.localPosition += Vector3.right * 10;
+        Host.Run(2f);
+        Assert.Equal(Quaternion.Euler(-10, 180, 0), b.transform.localRotation);
         a.transform.localPosition += Vector3.left;
-        Host.Run(1f);
-        Assert.Equal(Quaternion.Euler(40, 0, 0), b.transform.localRotation);
+        Host.Run(2f);
+        Assert.Equal(Quaternion.Euler(9, 0, 0), b.transform.localRotation);
     }
 
     [Fact]

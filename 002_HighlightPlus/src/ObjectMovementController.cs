@@ -26,14 +26,13 @@ public class ObjectMovementController : MonoBehaviour
         if (currentPositionA.x > lastPositionA.x)
         {
             Debug.Log("オブジェクトAが右に移動しました");
-            // Mathf.Clamp is given a minimum above its maximum here, so the pitch does not follow
-            // A's position.
-            targetRotation = Quaternion.Euler(-Mathf.Clamp(currentPositionA.x, maxRotationX, 0), 180, 0);
+            // The pitch follows A's x, clamped to 0..maxRotationX.
+            targetRotation = Quaternion.Euler(-Mathf.Clamp(currentPositionA.x, 0, maxRotationX), 180, 0);
         }
         else if (currentPositionA.x < lastPositionA.x)
         {
             Debug.Log("オブジェクトAが左に移動しました");
-            targetRotation = Quaternion.Euler(Mathf.Clamp(currentPositionA.x, maxRotationX, 0), 0, 0);
+            targetRotation = Quaternion.Euler(Mathf.Clamp(currentPositionA.x, 0, maxRotationX), 0, 0);
         }
 
         // Updated every frame, so only the movement since the last frame decides the pose.

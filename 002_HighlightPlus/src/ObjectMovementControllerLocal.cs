@@ -26,11 +26,11 @@ public class ObjectMovementControllerLocal : MonoBehaviour
 
         if (currentPositionA.x > lastPositionA.x)
         {
-            targetRotation = Quaternion.Euler(-Mathf.Clamp(currentPositionA.x, maxRotationX, 0), 180, 0);
+            targetRotation = Quaternion.Euler(-Mathf.Clamp(currentPositionA.x, 0, maxRotationX), 180, 0);
         }
         else if (currentPositionA.x < lastPositionA.x)
         {
-            targetRotation = Quaternion.Euler(Mathf.Clamp(currentPositionA.x, maxRotationX, 0), 0, 0);
+            targetRotation = Quaternion.Euler(Mathf.Clamp(currentPositionA.x, 0, maxRotationX), 0, 0);
         }
 
         // With no change in X the last target is kept and B keeps turning toward it.
