@@ -56,7 +56,7 @@ public class DashSlimeTests
     public void DashBetweenPointsV3()
     {
         int reached = 0, counted = 0;
-        Scene.Object("target", Vector3.zero, "Player");
+        GameObject target = Scene.Object("target", Vector3.zero, "Player");
         var d = Scene.Make<DashBetweenPointsV3>("patrol", c =>
         {
             c.targetTag = "Player";
@@ -76,6 +76,13 @@ public class DashSlimeTests
         d.enabled = false;
         Host.Run(1f);
         Near(new Vector3(5f, 0f, 0f), d.transform.position);
+        d.enabled = true;
+        Host.Run(6f);
+        Assert.Equal(11, reached); // one proximity check again: 30.5, 31 and 31.5 s
+        d.maxCount = 1;
+        target.transform.position = Vector3.right; // the points move while the leg to -5 runs
+        Host.Run(4.5f); // reaches -5 at 36 s
+        Assert.Equal(2, counted);
     }
 
     [Fact]
@@ -103,6 +110,15 @@ public class DashSlimeTests
         Vector3 at = d.transform.position;
         Host.Run(1f);
         Near(at, d.transform.position);
+        d.enabled = true;
+        Host.Run(6f);
+        d.enabled = false; // in the pause at the target
+        Host.Run(3f);
+        Near(Vector3.zero, d.transform.position);
+        d.enabled = true;
+        Host.Run(5f);
+        Near(Vector3.zero, d.transform.position);
+        Assert.Equal(5, reached);
     }
 
     [Fact]

@@ -26,6 +26,7 @@ public class DashBetweenPointsV3 : MonoBehaviour
     private int count;  // Tracks the number of trips
 
     private Coroutine searchCoroutine;
+    private Coroutine proximityCoroutine;
 
     private void OnEnable()
     {
@@ -38,16 +39,19 @@ public class DashBetweenPointsV3 : MonoBehaviour
         searchCoroutine = StartCoroutine(SearchForTarget());
 
         // Start checking proximity to the target
-        StartCoroutine(CheckProximity());
+        proximityCoroutine = StartCoroutine(CheckProximity());
     }
 
     private void OnDisable()
     {
         if (searchCoroutine != null)
         {
-            // Only the search coroutine is stopped here; disabling the component alone does not
-            // stop the proximity coroutine.
             StopCoroutine(searchCoroutine);
+        }
+
+        if (proximityCoroutine != null)
+        {
+            StopCoroutine(proximityCoroutine);
         }
 
         // Stop DOTween animations when the script is disabled
@@ -137,8 +141,9 @@ public class DashBetweenPointsV3 : MonoBehaviour
 
         transform.DOMove(nextPoint, duration).SetEase(easeType).OnComplete(() =>
         {
-            // Count trips between A and B
-            if (nextPoint == pointA || nextPoint == pointB)
+            // Count trips between A and B; the points may have moved with the target since the
+            // leg began, so the arrival is checked against the leg's own end point
+            if (transform.position == nextPoint)
             {
                 count++;
                 // With maxCount 3 the event fires on every third counted leg, then the count

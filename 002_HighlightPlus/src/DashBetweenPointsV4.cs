@@ -24,6 +24,7 @@ public class DashBetweenPointsV4 : MonoBehaviour
     private Vector3 lastTargetPosition;// Last known target position
     private int count;                 // Tracks the number of trips
     private Coroutine searchCoroutine; // Coroutine to search for the target
+    private Coroutine pauseCoroutine;  // Pause at the target before the next move
 
     private void OnEnable()
     {
@@ -41,9 +42,12 @@ public class DashBetweenPointsV4 : MonoBehaviour
     {
         if (searchCoroutine != null)
         {
-            // Pause coroutines started from tween callbacks are not held here; disabling the
-            // component stops them as well.
             StopCoroutine(searchCoroutine);
+        }
+
+        if (pauseCoroutine != null)
+        {
+            StopCoroutine(pauseCoroutine);  // OnEnable starts the cycle again from point A
         }
 
         transform.DOKill();  // Stop any ongoing DOTween animations
@@ -152,7 +156,7 @@ public class DashBetweenPointsV4 : MonoBehaviour
             onReachTarget?.Invoke();  // Trigger the event when the target is reached
             // The pause happens only after arriving, so onReachTarget fires before the wait
             // starts.
-            StartCoroutine(StopAndMoveAfterDelay(stopDuration, MoveToPointB));
+            pauseCoroutine = StartCoroutine(StopAndMoveAfterDelay(stopDuration, MoveToPointB));
         });
     }
 
@@ -221,7 +225,7 @@ public class DashBetweenPointsV4 : MonoBehaviour
         transform.DOMove(moveTarget, duration).SetEase(easeType).OnComplete(() =>
         {
             onReachTarget?.Invoke();  // Trigger the event when the target is reached
-            StartCoroutine(StopAndMoveAfterDelay(stopDuration, MoveToPointA));
+            pauseCoroutine = StartCoroutine(StopAndMoveAfterDelay(stopDuration, MoveToPointA));
         });
     }
 
