@@ -183,6 +183,9 @@ public class DashSlimeTests
         Assert.All(clones, c => Near(Vector3.one * 0.75f, c.transform.localScale));
         Assert.Equal(new[] { at.x - 2f, at.x + 2f }, clones.Select(c => c.transform.position.x).OrderBy(x => x).ToArray());
         Assert.Equal(3, m.transform.childCount);
+        slime.Split(); // within the cooldown
+        Assert.Equal(2, Object.FindObjectsOfType<SlimeControllerV2>().Count(c => c.transform.parent == null));
+        Assert.Equal(3, m.transform.childCount);
     }
 
     [Fact]

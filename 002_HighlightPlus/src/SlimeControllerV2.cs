@@ -10,7 +10,7 @@ public class SlimeControllerV2 : MonoBehaviour
     public float maxSizeForSplit;
     private float splitCooldown = 1f; // 分裂クールダウン
     private bool hasInitialized = false; // 初期化フラグ
-    private float lastSplitTime; // 最後に分裂した時間を記録
+    private float lastSplitTime = float.NegativeInfinity; // 最後に分裂した時間を記録
 
     public void Start()
     {
@@ -23,8 +23,9 @@ public class SlimeControllerV2 : MonoBehaviour
     // スライムの分裂条件を確認するメソッド
     public void Split()
     {
-        // Splits only at or above maxSizeForSplit, which is never assigned in the code shown.
-        if (transform.localScale.x >= maxSizeForSplit)
+        // Splits only at or above maxSizeForSplit, which is never assigned in the code shown, and
+        // at most once per splitCooldown seconds.
+        if (transform.localScale.x >= maxSizeForSplit && Time.time - lastSplitTime >= splitCooldown)
         {
             // 2つのスライムを生成して、他の場所に分散させる
             GameObject newSlime1 = Instantiate(gameObject, transform.position + Vector3.right * 2f, Quaternion.identity);
