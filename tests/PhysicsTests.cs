@@ -105,6 +105,10 @@ public class PhysicsTests
         Host.Run(2f);
         Assert.Equal(40f, Vector3.Angle(start, rb.linearVelocity), 1);
         Assert.Equal(0f, puck.transform.position.y);
+        Host.Run(1f);
+        Vector3 at = puck.transform.position;
+        Host.Frame(); // mid-interval, where the curve is strongest
+        Assert.InRange(Vector3.Distance(at, puck.transform.position), 0.1f, 0.25f);
 
         Vector3 before = rb.linearVelocity;
         Host.Collide(puck.gameObject, wall, new Vector3(-1, 0, 0));

@@ -60,10 +60,10 @@ public class AirHockeyMovementV2 : MonoBehaviour
         }
 
         // The sideways offset follows half a sine wave per interval, zero at each turn and largest
-        // mid-interval; with a 2 s interval and intensity 1 it peaks at 1 unit per frame at t = 1
+        // mid-interval; with a 2 s interval and intensity 1 it peaks at 1 unit per second at t = 1
         // s.
         Vector3 curveOffset = Vector3.Cross(Vector3.up, direction).normalized *
-                              Mathf.Sin(timeSinceLastChange * Mathf.PI / directionChangeInterval) * curveIntensity;
+                              Mathf.Sin(timeSinceLastChange * Mathf.PI / directionChangeInterval) * curveIntensity * Time.deltaTime;
         rb.MovePosition(transform.position + direction * speed * Time.deltaTime + curveOffset);
 
         // A zero velocity normalizes to zero, so this cannot restart a stopped body.
