@@ -174,7 +174,7 @@ public class CoreJobsTests
     {
         GameObject car = new GameObject("Car");
         car.SetActive(false);
-        car.AddComponent<Roll_Wheels>().rotationSpeed = 5f;
+        car.AddComponent<Roll_Wheels>().rotationSpeed = 250f;
         foreach (float height in new[] { 10f, 5f })
         {
             GameObject wheel = new GameObject("Wheel");

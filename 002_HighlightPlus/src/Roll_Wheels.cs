@@ -11,12 +11,11 @@ public class Roll_Wheels : MonoBehaviour
         {
             // Dividing by the mesh height makes taller children turn fewer degrees, so all
             // children roll at a similar surface speed. A height of 10 with speed 5 gives 0.5
-            // degrees per frame. Each child needs a MeshFilter.
+            // degrees per second. Each child needs a MeshFilter.
             var size = transform.GetChild(i).GetComponent<MeshFilter>().mesh.bounds.size.y;
             var setRotationSpeed = rotationSpeed / size;
 
-            // The rotation is per frame with no deltaTime, so the speed depends on the frame rate.
-            transform.GetChild(i).transform.Rotate(setRotationSpeed, 0, 0);
+            transform.GetChild(i).transform.Rotate(setRotationSpeed * Time.deltaTime, 0, 0);
         }
     }
 }
