@@ -111,7 +111,7 @@ public class TopDownRandomMoveAttackV2 : MonoBehaviour
                     moveTweener.Pause();
                     DOVirtual.DelayedCall(pauseDuration, () =>
                     {
-                        if (this.isActiveAndEnabled) // オブジェクトがアクティブかチェック
+                        if (this != null && this.isActiveAndEnabled) // オブジェクトがアクティブかチェック
                         {
                             moveTweener.Play(); // 再スタートする際もアクティブ状態確認
                         }
@@ -164,7 +164,7 @@ public class TopDownRandomMoveAttackV2 : MonoBehaviour
                     moveTweener.Pause();
                     DOVirtual.DelayedCall(pauseDuration, () =>
                     {
-                        if (this.isActiveAndEnabled)
+                        if (this != null && this.isActiveAndEnabled)
                         {
                             moveTweener.Play();
                         }
@@ -188,7 +188,7 @@ public class TopDownRandomMoveAttackV2 : MonoBehaviour
                     moveTweener.Pause();
                     DOVirtual.DelayedCall(pauseDuration, () =>
                     {
-                        if (this.isActiveAndEnabled)
+                        if (this != null && this.isActiveAndEnabled)
                         {
                             moveTweener.Play();
                         }
