@@ -89,6 +89,10 @@ public class RenderTests
         Assert.Equal("lrDepthBuffer", cmd.globalTextures["_ColorBuffer"].name);
         // Cleanup releases the 7 down and 6 up mips.
         Assert.Equal(13, cmd.log.Count(l => l.StartsWith("ReleaseTemporaryRT EyeAdapt_")));
+        Assert.Same(mat, proc.Render(MainCamera(), 1920, 1080).blits.Last().material);
+        // Another camera, facing away from the sun, gets no sun colour whatever the main camera sees.
+        Camera back = Scene.Make<Camera>("Back", c => c.transform.rotation = Quaternion.Euler(0, 180, 0));
+        Assert.Equal(Vector4.zero, proc.Render(back, 1920, 1080).blits.Last().material.GetVector("_SunColor"));
 
         settings.m_Intencity.value = 0f;
         Assert.Empty(proc.Render(MainCamera(), 1920, 1080).log);
@@ -116,6 +120,7 @@ public class RenderTests
         Assert.Equal(new Vector4(2, 0, 0, 0), mat.GetVector("cloudSpeed"));
         // The sun is behind the camera.
         Assert.Equal(Vector4.zero, mat.GetVector("_SunColor"));
+        Assert.Same(mat, proc.Render(camera, 1920, 1080).blits.Last().material);
     }
 
     [Fact]

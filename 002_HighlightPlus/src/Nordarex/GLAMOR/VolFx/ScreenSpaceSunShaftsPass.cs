@@ -186,6 +186,9 @@ namespace Nordarex.GLAMOR.VolFx
         }
         //0 - setup Blit material and call Shafts function
         Material materialSSSS;
+        // The materials made from the shaders when there is no material asset, kept for later frames.
+        Material madeSSSS;
+        Material madeFBM;
         public void RenderShafts(ScriptableRenderContext context, UnityEngine.Rendering.Universal.RenderingData renderingData, CommandBuffer cmd, RenderTextureDescriptor opaqueDesc, Material blitMaterial, RTHandle source, RTHandle destination, bool isRG)
         {
             if (settings == null)
@@ -196,16 +199,17 @@ namespace Nordarex.GLAMOR.VolFx
             if (settings.useNoise.value)
             {
                 blitMaterial = settings.SunShaftsNoiseMaterial.value;
-                // Only a material with exactly this name is accepted. Anything else is replaced by
-                // the Resources asset, and if that asset is missing, a new material is built from
+                // Only a material of exactly this shader is accepted. Anything else is replaced by
+                // the Resources asset, and if that asset is missing, by a material built once from
                 // the shader.
-                if (blitMaterial == null || blitMaterial.name != "Unlit/SunShaftsSRP_FORWARD_URP_RG_FBM")
+                if (blitMaterial == null || blitMaterial.shader.name != "Unlit/SunShaftsSRP_FORWARD_URP_RG_FBM")
                 {
                     blitMaterial = Resources.Load<Material>("SunShaftsSRP_FORWARD_URP_RG_FBM");
                 }
                 if (blitMaterial == null)
                 {
-                    blitMaterial = new Material(Resources.Load<Shader>("SunShaftsSRP_FORWARD_URP_RG_FBM"));
+                    if (madeFBM == null) madeFBM = new Material(Resources.Load<Shader>("SunShaftsSRP_FORWARD_URP_RG_FBM"));
+                    blitMaterial = madeFBM;
                 }
                 blitMaterial.SetTexture("_MainTexFBM", settings.MainTexFBM.value);
                 blitMaterial.SetTexture("_Tex2", settings.NoiseTex2.value);
@@ -222,7 +226,9 @@ namespace Nordarex.GLAMOR.VolFx
 
             var mat = blitMaterial;
 
-            var cam = Camera.main;
+            // The camera being rendered; the render graph path, as for its matrices below, takes the
+            // main camera.
+            var cam = isRG ? Camera.main : renderingData.cameraData.camera;
             if (settings.useDepthTexture.value) cam.depthTextureMode |= DepthTextureMode.Depth;
 
             Vector3 v1 = Vector3.one * 0.5f;
@@ -231,7 +237,7 @@ namespace Nordarex.GLAMOR.VolFx
             // centred on the screen.
             if (settings.sunTransform.value != Vector3.zero)
             {
-                v1 = Camera.main.WorldToViewportPoint(settings.sunTransform.value);
+                v1 = cam.WorldToViewportPoint(settings.sunTransform.value);
             }
             else
             {
@@ -408,7 +414,7 @@ namespace Nordarex.GLAMOR.VolFx
 
 
             // The lookup falls back from the volume material to the Resources material, and then
-            // to a fresh material made from the shader of the same name.
+            // to a material made once from the shader of the same name.
             if (materialSSSS == null)
             {
                 materialSSSS = Resources.Load<Material>("SunShaftsSRP_FORWARD_URP_RG");
@@ -417,7 +423,8 @@ namespace Nordarex.GLAMOR.VolFx
 
             if (materialSSSS == null)
             {
-                materialSSSS = new Material(Resources.Load<Shader>("SunShaftsSRP_FORWARD_URP_RG"));
+                if (madeSSSS == null) madeSSSS = new Material(Resources.Load<Shader>("SunShaftsSRP_FORWARD_URP_RG"));
+                materialSSSS = madeSSSS;
             }
 
             if ( settings.m_Intencity.value > 0.65f)
