@@ -61,6 +61,13 @@ public class UITests
             scroll.targetPosition = new Vector2(1f, 3f);
         });
         Hover(scroll, button.gameObject, content, 3f);
+
+        // At 20 fps and pressed, a step is 0.375: it still stops on the target.
+        content.anchoredPosition = new Vector2(0f, 3f);
+        scroll.OnPointerEnter(null);
+        scroll.OnPointerDown(null);
+        Host.Run(1f, 0.05f);
+        Assert.Equal(new Vector2(1f, 3f), content.anchoredPosition);
     }
 
     [Fact]

@@ -65,10 +65,9 @@ public class ScrollControllerButtonType : MonoBehaviour, IPointerEnterHandler, I
 
             if (moveMode == MoveMode.Horizontal)
             {
-                // Checked against the position from before this frame's step, so the snap can come
-                // a frame late, and a step larger than 0.1 units can overshoot and make the panel
-                // move back and forth.
-                if (Mathf.Abs(currentPosition.x - targetPosition.x) < 0.1f)
+                // Checked against the position from before this frame's step: within 0.1 units, or
+                // within this frame's step, it snaps, so a long step never overshoots the target.
+                if (Mathf.Abs(currentPosition.x - targetPosition.x) < Mathf.Max(0.1f, Mathf.Abs(direction.x) * currentSpeed * Time.deltaTime))
                 {
                     rectTransform.anchoredPosition = new Vector2(targetPosition.x, currentPosition.y);
                     reachedTarget = true;
@@ -76,7 +75,7 @@ public class ScrollControllerButtonType : MonoBehaviour, IPointerEnterHandler, I
             }
             else if (moveMode == MoveMode.Vertical)
             {
-                if (Mathf.Abs(currentPosition.y - targetPosition.y) < 0.1f)
+                if (Mathf.Abs(currentPosition.y - targetPosition.y) < Mathf.Max(0.1f, Mathf.Abs(direction.y) * currentSpeed * Time.deltaTime))
                 {
                     rectTransform.anchoredPosition = new Vector2(currentPosition.x, targetPosition.y);
                     reachedTarget = true;
