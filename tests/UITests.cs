@@ -152,13 +152,13 @@ public class UITests
         Assert.Equal(0f, a.color.a);
         Assert.Equal(120f, b.GetComponent<RectTransform>().sizeDelta.y, 3);
 
-        // Fast forward: hold 0.7 s, fade 0.5 s, back to the first sprite on A, grown again.
+        // Fast forward: hold 0.7 s, fade 0.5 s, back to the first sprite on A, still 1.2 times its own size.
         show.isFastForward = true;
         Host.Run(1.3f);
         Assert.Same(s0, a.sprite);
         Assert.Equal(Color.white, a.color);
         Assert.Equal(0f, b.color.a);
-        Assert.Equal(144f, a.GetComponent<RectTransform>().sizeDelta.y, 3);
+        Assert.Equal(120f, a.GetComponent<RectTransform>().sizeDelta.y, 3);
     }
 
     [Fact]

@@ -35,6 +35,7 @@ public class EndingSlideshow : MonoBehaviour
 
     private int currentIndex = 0;
     private bool showingA = true;
+    private readonly Dictionary<Image, Vector2> fitSizes = new Dictionary<Image, Vector2>(); // each image's own size
 
     public enum FitMode
     {
@@ -123,7 +124,8 @@ public class EndingSlideshow : MonoBehaviour
         if (img.sprite == null) return;
 
         RectTransform rect = img.GetComponent<RectTransform>();
-        Vector2 targetSize = rect.rect.size;
+        // Taken the first time an image is fitted, so refitting it never compounds.
+        if (!fitSizes.TryGetValue(img, out Vector2 targetSize)) fitSizes[img] = targetSize = rect.rect.size;
 
         switch (fitMode)
         {
@@ -134,8 +136,7 @@ public class EndingSlideshow : MonoBehaviour
 
             case FitMode.Cover:
                 img.preserveAspect = true;
-                // Cover grows the rect by 20% from its current size, so repeated calls on the same
-                // image keep enlarging it.
+                // Cover makes the rect 20% larger than the image's own size.
                 rect.sizeDelta = targetSize * 1.2f;
                 break;
 
