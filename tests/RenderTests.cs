@@ -183,7 +183,11 @@ public class RenderTests
         looper.enabled = false;
         Host.Run(0.5f);
         Assert.Equal(0f, lens.intensity.value, 4);
-        Assert.Equal(50f, color.hueShift.value, 3);
+        Assert.Equal(0f, color.hueShift.value, 3);
+
+        looper.enabled = true;
+        Host.Run(0.5f);
+        Assert.Equal(25f, color.hueShift.value, 3);
     }
 
     [Fact]

@@ -65,6 +65,11 @@ public class VisualDistortionLooper : MonoBehaviour
     void OnDisable()
     {
         isActive = false;
+        // Update no longer runs once disabled, so the effects go back to zero here, at once.
+        lensIntensity = 0f;
+        hueShift = 0f;
+        if (lensDistortion != null) lensDistortion.intensity.value = 0f;
+        if (colorAdjustments != null) colorAdjustments.hueShift.value = 0f;
     }
 
     void Update()
