@@ -239,11 +239,13 @@ public class RenderTests
             b.blinkMaterial = blink;
             b.explosionEvent.AddListener(() => explosions++);
         });
+        BombAnimation other = Scene.Make<BombAnimation>("Other", b => b.explosionEvent.AddListener(() => explosions += 10));
         Host.Frame();
         Material own = body.sharedMaterial; // Start gave the renderer its own instance, "Body (Instance)"
 
         bomb.StartAnimation();
         Host.Frame();
+        other.StartAnimation(); // 0.02 s behind, still running when the first bomb resets
         Assert.Same(blink, body.sharedMaterial);
         Host.Run(0.1f);
         Assert.Same(own, body.sharedMaterial);
@@ -254,9 +256,11 @@ public class RenderTests
 
         Host.Run(2.48f);
         Assert.Equal(0, explosions);
-        Host.Run(0.04f); // 3.5 s in: explosion, then back to the start
+        Host.Frame(); // 3.5 s in: explosion, then back to the start
         Assert.Equal(1, explosions);
         Assert.Equal(Vector3.one, bomb.transform.localScale);
         Assert.Same(own, body.sharedMaterial);
+        Host.Frame();
+        Assert.Equal(11, explosions);
     }
 }

@@ -72,7 +72,7 @@ public class BombAnimation : MonoBehaviour
         // SkinnedMeshRendererに対する点滅処理
         foreach (SkinnedMeshRenderer renderer in skinnedMeshRenderers)
         {
-            Sequence blinkSequence = DOTween.Sequence();
+            Sequence blinkSequence = DOTween.Sequence().SetTarget(this);
             blinkSequence
                 .AppendCallback(() => renderer.material = blinkMaterial)
                 .AppendInterval(blinkDuration)
@@ -84,7 +84,7 @@ public class BombAnimation : MonoBehaviour
         // MeshRendererに対する点滅処理
         foreach (MeshRenderer renderer in meshRenderers)
         {
-            Sequence blinkSequence = DOTween.Sequence();
+            Sequence blinkSequence = DOTween.Sequence().SetTarget(this);
             blinkSequence
                 .AppendCallback(() => renderer.material = blinkMaterial)
                 .AppendInterval(blinkDuration)
@@ -96,7 +96,7 @@ public class BombAnimation : MonoBehaviour
 
     private void StartScaleAnimation()
     {
-        Sequence scaleSequence = DOTween.Sequence();
+        Sequence scaleSequence = DOTween.Sequence().SetTarget(this);
         for (int i = 0; i < scaleLoops; i++) // 指定回数ループ
         {
             scaleSequence
@@ -116,7 +116,7 @@ public class BombAnimation : MonoBehaviour
     public void ResetToInitialState()
     {
         // アニメーションを停止
-        DOTween.KillAll();
+        DOTween.Kill(this);
 
         // 初期スケールに戻す
         transform.localScale = initialScale;

@@ -236,8 +236,8 @@ namespace DG.Tweening
 
         public static int KillAll(bool complete = false) => Kill(null, complete);
 
-        /// <summary>Kills the playing tweens made on this target (all of them for null).</summary>
-        internal static int Kill(object target, bool complete)
+        /// <summary>Kills the playing tweens made on or set to this target (all of them for null).</summary>
+        public static int Kill(object target, bool complete = false)
         {
             int n = 0;
             foreach (Tween t in active.ToArray())
@@ -287,6 +287,8 @@ namespace DG.Tweening
         }
 
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
+
+        public static T SetTarget<T>(this T t, object target) where T : Tween { t.target = target; return t; }
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
 
