@@ -187,6 +187,19 @@ public class PhysicsTests
         Host.Run(3f);
         Assert.Equal(1, explosions);
         Assert.True(bomb == null);
+
+        thrower.StartThrowing(); // a second throw while the first bomb is held: each bomb goes its own way
+        Host.Run(1f);
+        thrower.StartThrowing();
+        GameObject first = thrower.transform.GetChild(0).gameObject, second = thrower.transform.GetChild(1).gameObject;
+        Host.Run(1.1f);
+        Assert.Null(first.transform.parent);
+        Assert.Same(thrower.transform, second.transform.parent);
+        Host.Run(3f);
+        Assert.True(first == null && second != null);
+        Host.Run(1f);
+        Assert.Equal(3, explosions);
+        Assert.True(second == null);
     }
 
     [Fact]

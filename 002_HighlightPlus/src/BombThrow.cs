@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -15,6 +16,7 @@ public class BombThrow : MonoBehaviour
     public UnityEvent onExplode;
 
     private GameObject currentBomb;
+    private Queue<GameObject> thrownBombs = new Queue<GameObject>(); // 爆発待ちの爆弾 (投げた順)
     private Transform target;
 
     private void Start()
@@ -41,6 +43,7 @@ public class BombThrow : MonoBehaviour
     {
         // 投げる直前にターゲットを探す
         currentBomb = Instantiate(bombPrefab, transform.position, Quaternion.identity);
+        GameObject bomb = currentBomb; // a StartThrowing during the hold sets currentBomb to its own bomb
         // Parented so the held bomb moves with the thrower until it is thrown.
         currentBomb.transform.parent = transform;
 
@@ -48,6 +51,7 @@ public class BombThrow : MonoBehaviour
 
         // Searched again so a target that moved or appeared during the hold is used.
         SearchTarget(); // 再度ターゲットを探す
+        currentBomb = bomb;
         ThrowBomb();
     }
 
@@ -63,14 +67,15 @@ public class BombThrow : MonoBehaviour
             rb.AddForce(direction * 10f, ForceMode.Impulse);
         }
 
-        // Each call destroys currentBomb, so overlapping throws would overwrite it and lose track
-        // of the earlier bomb.
+        // Each call queues its bomb and each Explode destroys the oldest, so overlapping throws
+        // keep track of every bomb.
+        thrownBombs.Enqueue(currentBomb);
         Invoke("Explode", explosionDelay);
     }
 
     private void Explode()
     {
         onExplode?.Invoke();
-        Destroy(currentBomb);
+        Destroy(thrownBombs.Dequeue());
     }
 }
