@@ -101,6 +101,12 @@ public class TweenJobsTests
         Host.Run(6f);
         Near(last, GameObject.FindWithTag("Bullet").transform.position, 0.001f);
         Assert.All(markers, m => Assert.True(m == null));
+
+        warning.StartWarning();
+        Host.Run(5.5f); // the bullet is on its last leg: a new run's markers outlive the old run's end
+        warning.StartWarning();
+        Host.Run(1.4f);
+        Assert.Equal(5, GameObject.FindGameObjectsWithTag("Warning").Length);
     }
 
     [Fact]
@@ -132,6 +138,12 @@ public class TweenJobsTests
             if (f == 40) Assert.All(markers, m => Assert.True(m == null)); // 2 s after each was made
         }
         Visits(path, spots);
+
+        warning.StartWarning();
+        Host.Run(5.5f); // the bullet is on its last leg: a new run's markers outlive the old run's end
+        warning.StartWarning();
+        Host.Run(1.4f);
+        Assert.Equal(5, GameObject.FindGameObjectsWithTag("Warning").Length);
     }
 
     [Fact]

@@ -23,6 +23,7 @@ public class TargetWarningCurve : MonoBehaviour
     private List<GameObject> warnings = new List<GameObject>();
     private Transform target;
     private bool isRotating;
+    private int warningRun; // StartWarningの実行回数
 
     void Start()
     {
@@ -54,6 +55,7 @@ public class TargetWarningCurve : MonoBehaviour
 
     private IEnumerator ShowWarnings()
     {
+        int run = ++warningRun;
         // isRotating is written here but never read in this class.
         isRotating = true; // 回転を許可
         for (int i = 0; i < numberOfWarnings; i++)
@@ -100,9 +102,12 @@ public class TargetWarningCurve : MonoBehaviour
         // Warningをクリア
         bulletSequence.OnComplete(() =>
         {
-            // A StartWarning call during the sequence clears and refills the list that this
-            // callback later clears.
-            ClearWarnings();
+            // A StartWarning call during the sequence has already cleared this run's markers and
+            // refilled the list with its own, so only the latest run clears it.
+            if (run == warningRun)
+            {
+                ClearWarnings();
+            }
         });
     }
 

@@ -24,6 +24,7 @@ public class TargetWarningVstraight : MonoBehaviour
 
     private List<GameObject> warnings = new List<GameObject>(); // 警告オブジェクトを格納するリスト
     private Vector3 initialDirection; // 弾の発射方向を格納する
+    private int warningRun; // StartWarningの実行回数
 
     void Start()
     {
@@ -61,6 +62,7 @@ public class TargetWarningVstraight : MonoBehaviour
 
     private IEnumerator ShowWarnings()
     {
+        int run = ++warningRun;
         for (int i = 0; i < numberOfWarnings; i++)
         {
             // Warningの位置を計算
@@ -96,7 +98,12 @@ public class TargetWarningVstraight : MonoBehaviour
         // Warningをクリア
         bulletSequence.OnComplete(() =>
         {
-            ClearWarnings();
+            // A StartWarning call during the sequence has already cleared this run's markers and
+            // refilled the list with its own, so only the latest run clears it.
+            if (run == warningRun)
+            {
+                ClearWarnings();
+            }
         });
     }
 
