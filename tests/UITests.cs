@@ -231,6 +231,12 @@ public class UITests
         Assert.Equal(0f, group.alpha, 3);
         Host.Run(3f);
         Assert.Equal(0f, group.alpha, 3);
+
+        tutorial.StartTutorial();
+        Host.Run(0.5f);
+        tutorial.EndTutorial(); // during the fade-in: no blink loop follows
+        Host.Run(5.5f);
+        Assert.Equal(0f, group.alpha, 3);
     }
 
     [Fact]

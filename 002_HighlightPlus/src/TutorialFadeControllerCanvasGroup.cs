@@ -22,8 +22,8 @@ public class TutorialFadeControllerCanvasGroup : MonoBehaviour
         isTutorialActive = true;
         tutorialCanvasGroup.alpha = 0f;
 
-        // The blink loop starts only once the fade-in ends; EndTutorial during the fade-in leaves
-        // that tween running.
+        // The blink loop starts only once the fade-in ends; EndTutorial during the fade-in kills
+        // that tween, so no loop starts.
         tutorialCanvasGroup.DOFade(1f, fadeInDuration)
             .OnComplete(() => StartBlinkLoop());
     }
@@ -51,6 +51,9 @@ public class TutorialFadeControllerCanvasGroup : MonoBehaviour
         {
             blinkSequence.Kill();
         }
+
+        // フェードイン中ならそれも停止
+        tutorialCanvasGroup.DOKill();
 
         // フェードアウト
         tutorialCanvasGroup.DOFade(0f, fadeInDuration);
