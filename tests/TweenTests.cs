@@ -127,6 +127,10 @@ public class TweenTests
         a.TriggerAttack(9);
         Host.Run(0.3f);
         Near(Vector3.zero, sword.transform.localPosition);
+        a.speedMultiplier = 1.1f; // 1.1 times as fast: the guard pose at 0.2 s
+        a.TriggerAttack(0);
+        Host.Run(0.2f);
+        Near(new Vector3(-0.08f, 0.4f, 0f), sword.transform.localPosition);
     }
 
     [Fact]

@@ -77,8 +77,8 @@ public class Object2DAttackAnim : MonoBehaviour
             targetObject.transform.DOLocalRotateQuaternion(baseRotation, 0.1f);
         }
 
-        // Durations below are multiplied by speedMultiplier, so a value of 1.5 makes each step 1.5
-        // times longer, not faster.
+        // Durations below are divided by speedMultiplier, so a value of 1.5 plays each step 1.5
+        // times faster.
         currentSequence = DOTween.Sequence();
 
         switch (attackIndex)
@@ -88,19 +88,19 @@ public class Object2DAttackAnim : MonoBehaviour
                 // position.
                 Vector3 guardPos0 = basePosition + new Vector3(-baseMoveAmount * 0.2f, baseMoveAmount, 0);
                 Quaternion guardRot0 = Quaternion.Euler(0, 0, -baseRotationAmount * 0.5f);
-                currentSequence.Append(targetObject.transform.DOLocalMove(guardPos0, 0.22f * speedMultiplier).SetEase(Ease.InCubic));
-                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(guardRot0, 0.22f * speedMultiplier).SetEase(Ease.InCubic));
-                currentSequence.Append(targetObject.transform.DOLocalMove(basePosition, 0.3f * speedMultiplier).SetEase(Ease.OutBack));
-                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(baseRotation, 0.3f * speedMultiplier).SetEase(Ease.OutBack));
+                currentSequence.Append(targetObject.transform.DOLocalMove(guardPos0, 0.22f / speedMultiplier).SetEase(Ease.InCubic));
+                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(guardRot0, 0.22f / speedMultiplier).SetEase(Ease.InCubic));
+                currentSequence.Append(targetObject.transform.DOLocalMove(basePosition, 0.3f / speedMultiplier).SetEase(Ease.OutBack));
+                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(baseRotation, 0.3f / speedMultiplier).SetEase(Ease.OutBack));
                 break;
 
             case 1: // スライスガード逆
                 Vector3 guardPos1 = basePosition + new Vector3(-baseMoveAmount * 0.25f, -baseMoveAmount, 0);
                 Quaternion guardRot1 = Quaternion.Euler(0, 0, baseRotationAmount * 0.5f);
-                currentSequence.Append(targetObject.transform.DOLocalMove(guardPos1, 0.22f * speedMultiplier).SetEase(Ease.InCubic));
-                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(guardRot1, 0.22f * speedMultiplier).SetEase(Ease.InCubic));
-                currentSequence.Append(targetObject.transform.DOLocalMove(basePosition, 0.3f * speedMultiplier).SetEase(Ease.OutBack));
-                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(baseRotation, 0.3f * speedMultiplier).SetEase(Ease.OutBack));
+                currentSequence.Append(targetObject.transform.DOLocalMove(guardPos1, 0.22f / speedMultiplier).SetEase(Ease.InCubic));
+                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(guardRot1, 0.22f / speedMultiplier).SetEase(Ease.InCubic));
+                currentSequence.Append(targetObject.transform.DOLocalMove(basePosition, 0.3f / speedMultiplier).SetEase(Ease.OutBack));
+                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(baseRotation, 0.3f / speedMultiplier).SetEase(Ease.OutBack));
                 break;
 
             case 2: // 逆袈裟斬り
@@ -108,10 +108,10 @@ public class Object2DAttackAnim : MonoBehaviour
                 Quaternion guardRot2 = Quaternion.Euler(0, 0, -baseRotationAmount * 0.8f);
                 // OutBack overshoots the 1.4x lift and 48 degree tilt (with defaults) before
                 // settling back.
-                currentSequence.Append(targetObject.transform.DOLocalMove(guardPos2, 0.32f * speedMultiplier).SetEase(Ease.OutBack));
-                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(guardRot2, 0.32f * speedMultiplier).SetEase(Ease.OutBack));
-                currentSequence.Append(targetObject.transform.DOLocalMove(basePosition, returnDuration * speedMultiplier).SetEase(Ease.InSine));
-                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(baseRotation, returnDuration * speedMultiplier).SetEase(Ease.InSine));
+                currentSequence.Append(targetObject.transform.DOLocalMove(guardPos2, 0.32f / speedMultiplier).SetEase(Ease.OutBack));
+                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(guardRot2, 0.32f / speedMultiplier).SetEase(Ease.OutBack));
+                currentSequence.Append(targetObject.transform.DOLocalMove(basePosition, returnDuration / speedMultiplier).SetEase(Ease.InSine));
+                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(baseRotation, returnDuration / speedMultiplier).SetEase(Ease.InSine));
                 break;
 
             case 3: // 左縦回転斬り
@@ -119,27 +119,27 @@ public class Object2DAttackAnim : MonoBehaviour
                 // patterns 3 to 6.
                 Vector3 guardPos3 = basePosition + new Vector3(-0.4f, 0f, 0);
                 // 溜め
-                currentSequence.Append(targetObject.transform.DOLocalRotate(new Vector3(0, -30f, 0), 0.2f * speedMultiplier, RotateMode.Fast).SetEase(Ease.OutQuad));
+                currentSequence.Append(targetObject.transform.DOLocalRotate(new Vector3(0, -30f, 0), 0.2f / speedMultiplier, RotateMode.Fast).SetEase(Ease.OutQuad));
                 // 回転斬り
-                currentSequence.Append(targetObject.transform.DOLocalRotate(new Vector3(0, 360f, 0), 0.4f * speedMultiplier, RotateMode.FastBeyond360).SetEase(Ease.InCubic));
+                currentSequence.Append(targetObject.transform.DOLocalRotate(new Vector3(0, 360f, 0), 0.4f / speedMultiplier, RotateMode.FastBeyond360).SetEase(Ease.InCubic));
                 // Join starts the sideways move together with the spin, so both take the same 0.4
                 // second window.
-                currentSequence.Join(targetObject.transform.DOLocalMove(guardPos3, 0.4f * speedMultiplier).SetEase(Ease.OutCubic));
+                currentSequence.Join(targetObject.transform.DOLocalMove(guardPos3, 0.4f / speedMultiplier).SetEase(Ease.OutCubic));
                 // 戻る
-                currentSequence.Append(targetObject.transform.DOLocalMove(basePosition, returnDuration * speedMultiplier).SetEase(Ease.OutSine));
-                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(baseRotation, returnDuration * speedMultiplier).SetEase(Ease.OutSine));
+                currentSequence.Append(targetObject.transform.DOLocalMove(basePosition, returnDuration / speedMultiplier).SetEase(Ease.OutSine));
+                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(baseRotation, returnDuration / speedMultiplier).SetEase(Ease.OutSine));
                 break;
 
             case 4: // 右縦回転斬り
                 Vector3 guardPos4 = basePosition + new Vector3(-0.4f, 0f, 0);
                 // 溜め
-                currentSequence.Append(targetObject.transform.DOLocalRotate(new Vector3(0, 30f, 0), 0.2f * speedMultiplier, RotateMode.Fast).SetEase(Ease.OutQuad));
+                currentSequence.Append(targetObject.transform.DOLocalRotate(new Vector3(0, 30f, 0), 0.2f / speedMultiplier, RotateMode.Fast).SetEase(Ease.OutQuad));
                 // 回転斬り
-                currentSequence.Append(targetObject.transform.DOLocalRotate(new Vector3(0, -360f, 0), 0.4f * speedMultiplier, RotateMode.FastBeyond360).SetEase(Ease.InCubic));
-                currentSequence.Join(targetObject.transform.DOLocalMove(guardPos4, 0.4f * speedMultiplier).SetEase(Ease.OutCubic));
+                currentSequence.Append(targetObject.transform.DOLocalRotate(new Vector3(0, -360f, 0), 0.4f / speedMultiplier, RotateMode.FastBeyond360).SetEase(Ease.InCubic));
+                currentSequence.Join(targetObject.transform.DOLocalMove(guardPos4, 0.4f / speedMultiplier).SetEase(Ease.OutCubic));
                 // 戻る
-                currentSequence.Append(targetObject.transform.DOLocalMove(basePosition, returnDuration * speedMultiplier).SetEase(Ease.OutSine));
-                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(baseRotation, returnDuration * speedMultiplier).SetEase(Ease.OutSine));
+                currentSequence.Append(targetObject.transform.DOLocalMove(basePosition, returnDuration / speedMultiplier).SetEase(Ease.OutSine));
+                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(baseRotation, returnDuration / speedMultiplier).SetEase(Ease.OutSine));
                 break;
 
             case 5: // 左水平振り向き
@@ -147,19 +147,19 @@ public class Object2DAttackAnim : MonoBehaviour
                 // Rotation is about Y, which on a flat sprite shows as a horizontal squash rather
                 // than a tilt.
                 Quaternion rotYAngular = Quaternion.Euler(0, -baseRotationAmount, 0f);
-                currentSequence.Append(targetObject.transform.DOLocalRotateQuaternion(rotYAngular, 0.2f * speedMultiplier).SetEase(Ease.OutQuad));
-                currentSequence.Join(targetObject.transform.DOLocalMove(guardPos5, 0.2f * speedMultiplier).SetEase(Ease.OutQuad));
-                currentSequence.Append(targetObject.transform.DOLocalMove(basePosition, returnDuration * speedMultiplier).SetEase(Ease.InSine));
-                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(baseRotation, returnDuration * speedMultiplier).SetEase(Ease.InSine));
+                currentSequence.Append(targetObject.transform.DOLocalRotateQuaternion(rotYAngular, 0.2f / speedMultiplier).SetEase(Ease.OutQuad));
+                currentSequence.Join(targetObject.transform.DOLocalMove(guardPos5, 0.2f / speedMultiplier).SetEase(Ease.OutQuad));
+                currentSequence.Append(targetObject.transform.DOLocalMove(basePosition, returnDuration / speedMultiplier).SetEase(Ease.InSine));
+                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(baseRotation, returnDuration / speedMultiplier).SetEase(Ease.InSine));
                 break;
 
             case 6: // 右水平振り向き
                 Vector3 guardPos6 = basePosition + new Vector3(-0.15f, 0f, 0);
                 Quaternion rotYAngular2 = Quaternion.Euler(0, baseRotationAmount, 0f);
-                currentSequence.Append(targetObject.transform.DOLocalRotateQuaternion(rotYAngular2, 0.2f * speedMultiplier).SetEase(Ease.OutQuad));
-                currentSequence.Join(targetObject.transform.DOLocalMove(guardPos6, 0.2f * speedMultiplier).SetEase(Ease.OutQuad));
-                currentSequence.Append(targetObject.transform.DOLocalMove(basePosition, returnDuration * speedMultiplier).SetEase(Ease.InSine));
-                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(baseRotation, returnDuration * speedMultiplier).SetEase(Ease.InSine));
+                currentSequence.Append(targetObject.transform.DOLocalRotateQuaternion(rotYAngular2, 0.2f / speedMultiplier).SetEase(Ease.OutQuad));
+                currentSequence.Join(targetObject.transform.DOLocalMove(guardPos6, 0.2f / speedMultiplier).SetEase(Ease.OutQuad));
+                currentSequence.Append(targetObject.transform.DOLocalMove(basePosition, returnDuration / speedMultiplier).SetEase(Ease.InSine));
+                currentSequence.Join(targetObject.transform.DOLocalRotateQuaternion(baseRotation, returnDuration / speedMultiplier).SetEase(Ease.InSine));
                 break;
         }
         currentSequence.Play();
