@@ -102,13 +102,14 @@ public class ScaleAndDeactivateDoTweenV3 : MonoBehaviour
             .OnComplete(() =>
             {
                 // The finally still hides the object when a listener throws. The exception is
-                // swallowed without being logged.
+                // logged.
                 try
                 {
                     onScaleDownComplete.Invoke();
                 }
-                catch (System.Exception)
+                catch (System.Exception ex)
                 {
+                    Debug.LogError($"onScaleDownComplete 内で例外発生: {ex}");
                 }
                 finally
                 {

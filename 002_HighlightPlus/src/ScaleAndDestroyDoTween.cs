@@ -49,9 +49,9 @@ public class ScaleAndDestroyDoTween : MonoBehaviour
                         {
                             onBeforeDestroy.Invoke();
                         }
-                        catch (System.Exception)
+                        catch (System.Exception ex)
                         {
-                            // 例外が発生しても特に何もしない。
+                            Debug.LogError($"onBeforeDestroy 内で例外発生: {ex}");
                         }
                         finally
                         {
