@@ -51,6 +51,7 @@ public class ObjectRotate : MonoBehaviour
         if (rotationSequence != null && rotationSequence.IsActive())
             rotationSequence.Kill(false);
 
+        isShaking = true;
         rotationSequence = DOTween.Sequence();
 
         rotationSequence.Append(transform.DORotate(new Vector3(0f, 0f, rotateStrength), rotateDuration))
@@ -63,7 +64,7 @@ public class ObjectRotate : MonoBehaviour
         if (rotationSequence != null && rotationSequence.IsActive())
             rotationSequence.Kill(false);
 
-        // Set at once, unlike ShakeObject, so a toggle during the return starts a new tilt.
+        // Set at once, as in ShakeObject, so a toggle during the return starts a new tilt.
         isShaking = false;
         rotationSequence = DOTween.Sequence();
 
