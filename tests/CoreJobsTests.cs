@@ -56,6 +56,13 @@ public class CoreJobsTests
         Host.Run(2.1f);
         Assert.True(parent == null);
         Assert.All(balls, b => Assert.True(b == null));
+        // Built again 2 s later; called again while the first ball grows, the next ones stay small.
+        gen.GenerateOrbitingObjects();
+        Host.Run(3f);
+        balls = Children(GameObject.Find("OrbitParent").transform);
+        gen.GenerateOrbitingObjects();
+        Host.Run(1.5f);
+        Assert.Equal(Vector3.zero, balls[1].localScale);
     }
 
     [Fact]

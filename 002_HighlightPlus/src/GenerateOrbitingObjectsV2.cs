@@ -35,6 +35,8 @@ public class GenerateOrbitingObjectsV2 : MonoBehaviour
 
     private Coroutine throwCoroutine;
     private Coroutine generateCoroutine;
+    private Coroutine ringCoroutine;
+    private Coroutine scaleCoroutine;
 
     public void Start()
     {
@@ -45,10 +47,12 @@ public class GenerateOrbitingObjectsV2 : MonoBehaviour
     // 回転するプレハブを中心から指定した距離と数で配置するメソッド
     public void GenerateOrbitingObjects()
     {
-        // Stopping both coroutines keeps an earlier generate or throw from running alongside the
-        // new one.
+        // Stopping these coroutines, the nested grow or shrink included, keeps an earlier
+        // generate, destroy or throw from running alongside the new one.
         if (generateCoroutine != null) StopCoroutine(generateCoroutine);
         if (throwCoroutine != null) StopCoroutine(throwCoroutine);
+        if (ringCoroutine != null) StopCoroutine(ringCoroutine);
+        if (scaleCoroutine != null) StopCoroutine(scaleCoroutine);
 
         // The new ring starts in orbit mode even if the previous one was flying.
         isFlyingTowardsTarget = false; // フラグをリセット
@@ -119,7 +123,7 @@ public class GenerateOrbitingObjectsV2 : MonoBehaviour
         {
             // The old ring shrinks one object after another and is destroyed before the new parent
             // is created.
-            yield return StartCoroutine(DestroyOrbitingObjects()); // 削除が完了するのを待つ
+            yield return ringCoroutine = StartCoroutine(DestroyOrbitingObjects()); // 削除が完了するのを待つ
         }
 
         // 新しい親ゲームオブジェクトを作成
@@ -150,7 +154,7 @@ public class GenerateOrbitingObjectsV2 : MonoBehaviour
         }
 
         // プレハブを大きくするコルーチンの呼び出し
-        yield return StartCoroutine(ScaleObjectsUp());
+        yield return ringCoroutine = StartCoroutine(ScaleObjectsUp());
 
         // 指定された時間後にターゲットに向かって飛ばす
         if (targetThrow)
@@ -170,7 +174,7 @@ public class GenerateOrbitingObjectsV2 : MonoBehaviour
             {
                 // Each object waits for the one before it, so growing takes scaleUpTime per
                 // object, e.g. 3 objects at 2 s take about 6 s.
-                yield return StartCoroutine(ScaleObject(obj, Vector3.one, scaleUpTime));
+                yield return scaleCoroutine = StartCoroutine(ScaleObject(obj, Vector3.one, scaleUpTime));
             }
         }
     }
@@ -267,7 +271,7 @@ public class GenerateOrbitingObjectsV2 : MonoBehaviour
             {
                 if (obj != null)
                 {
-                    yield return StartCoroutine(ScaleObject(obj, Vector3.zero, scaleDownTime));
+                    yield return scaleCoroutine = StartCoroutine(ScaleObject(obj, Vector3.zero, scaleDownTime));
                 }
             }
 
@@ -295,6 +299,11 @@ public class GenerateOrbitingObjectsV2 : MonoBehaviour
     // 手動でオブジェクトを削除するメソッド
     public void ManualDestroyOrbitingObjects()
     {
-        StartCoroutine(DestroyOrbitingObjects());
+        // A generate, throw or destroy still running stops first, as in GenerateOrbitingObjects.
+        if (generateCoroutine != null) StopCoroutine(generateCoroutine);
+        if (throwCoroutine != null) StopCoroutine(throwCoroutine);
+        if (ringCoroutine != null) StopCoroutine(ringCoroutine);
+        if (scaleCoroutine != null) StopCoroutine(scaleCoroutine);
+        ringCoroutine = StartCoroutine(DestroyOrbitingObjects());
     }
 }
