@@ -80,16 +80,16 @@ public class CoreJobsTests
     }
 
     [Fact]
-    public void RegenerateGoesOnGrowingTheOldRing()
+    public void RegenerateStopsGrowingTheOldRing()
     {
         GenerateOrbitingObjectsV3 gen = Scene.Make<GenerateOrbitingObjectsV3>("Gen", g => g.orbitPrefab = Host.Prefab("Ball"));
         Host.Run(1f);
         Transform oldParent = GameObject.Find("OrbitParent").transform;
         Transform[] old = Children(oldParent);
-        // StopCoroutine stops only the build; the growing it started goes on.
+        // The build stops with the growing it started; the old ring only shrinks.
         gen.GenerateOrbitingObjects();
         Host.Run(1.5f);
-        Assert.True(old[1].localScale.x > 0.1f);
+        Assert.Equal(Vector3.zero, old[1].localScale);
         Host.Run(8f);
         Assert.True(oldParent == null);
         Host.Run(6.1f);

@@ -30,6 +30,8 @@ public class GenerateOrbitingObjectsV3 : MonoBehaviour
     private GameObject targetObject;
     private Coroutine throwCoroutine;
     private Coroutine generateCoroutine;
+    private Coroutine ringCoroutine;
+    private Coroutine scaleCoroutine;
 
 
     public void Start()
@@ -38,8 +40,8 @@ public class GenerateOrbitingObjectsV3 : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops any running build or throw so two sequences never run at once, then rebuilds from
-    /// scratch.
+    /// Stops any running build, destroy or throw, with the grow or shrink nested in it, so two
+    /// sequences never run at once, then rebuilds from scratch.
     /// </summary>
     public void GenerateOrbitingObjects()
     {
@@ -51,6 +53,16 @@ public class GenerateOrbitingObjectsV3 : MonoBehaviour
         if (throwCoroutine != null)
         {
             StopCoroutine(throwCoroutine);
+        }
+
+        if (ringCoroutine != null)
+        {
+            StopCoroutine(ringCoroutine);
+        }
+
+        if (scaleCoroutine != null)
+        {
+            StopCoroutine(scaleCoroutine);
         }
 
         isFlyingTowardsTarget = false;
@@ -109,7 +121,7 @@ public class GenerateOrbitingObjectsV3 : MonoBehaviour
     {
         if (orbitingObjects != null)
         {
-            yield return StartCoroutine(DestroyOrbitingObjects());
+            yield return ringCoroutine = StartCoroutine(DestroyOrbitingObjects());
         }
 
         // A fresh parent is made each build; the old one is destroyed in DestroyOrbitingObjects.
@@ -132,7 +144,7 @@ public class GenerateOrbitingObjectsV3 : MonoBehaviour
         }
 
         // オブジェクトをスケールアップ
-        yield return StartCoroutine(ScaleObjectsUp());
+        yield return ringCoroutine = StartCoroutine(ScaleObjectsUp());
 
         if (targetThrow)
         {
@@ -146,7 +158,7 @@ public class GenerateOrbitingObjectsV3 : MonoBehaviour
         {
             if (obj != null)
             {
-                yield return StartCoroutine(ScaleObject(obj, Vector3.one, scaleUpTime));
+                yield return scaleCoroutine = StartCoroutine(ScaleObject(obj, Vector3.one, scaleUpTime));
             }
         }
     }
@@ -270,7 +282,7 @@ public class GenerateOrbitingObjectsV3 : MonoBehaviour
                 {
                     // Objects shrink one after another, and an extra scaleDownTime wait follows
                     // before anything is destroyed.
-                    yield return StartCoroutine(ScaleObject(obj, Vector3.zero, scaleDownTime));
+                    yield return scaleCoroutine = StartCoroutine(ScaleObject(obj, Vector3.zero, scaleDownTime));
                 }
             }
 
@@ -297,6 +309,27 @@ public class GenerateOrbitingObjectsV3 : MonoBehaviour
 
     public void ManualDestroyOrbitingObjects()
     {
-        StartCoroutine(DestroyOrbitingObjects());
+        // A build, throw or destroy still running stops first, as in GenerateOrbitingObjects.
+        if (generateCoroutine != null)
+        {
+            StopCoroutine(generateCoroutine);
+        }
+
+        if (throwCoroutine != null)
+        {
+            StopCoroutine(throwCoroutine);
+        }
+
+        if (ringCoroutine != null)
+        {
+            StopCoroutine(ringCoroutine);
+        }
+
+        if (scaleCoroutine != null)
+        {
+            StopCoroutine(scaleCoroutine);
+        }
+
+        ringCoroutine = StartCoroutine(DestroyOrbitingObjects());
     }
 }
