@@ -78,6 +78,15 @@ public class TweenJobsTests
         Vector3 from = ring.position;
         Host.Frame();
         Near((enemy.transform.position - from).normalized * 0.2f, ring.position - from, 0.001f);
+
+        // Destroyed during the throw delay: the throw never comes.
+        orbit.targetTrack = false;
+        orbit.targetThrow = true;
+        orbit.GenerateOrbitingObjects();
+        Host.Run(0.7f);
+        orbit.ManualDestroyOrbitingObjects();
+        Host.Run(0.6f);
+        Assert.Equal(1, throws);
     }
 
     [Fact]

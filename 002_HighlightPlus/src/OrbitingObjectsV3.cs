@@ -60,6 +60,12 @@ public class OrbitingObjectsV3 : MonoBehaviour
     // DOTweenを使用してオブジェクトを消すメソッド
     public void ManualDestroyTargetObjectAnim(float duration = 0.1f) // 外部から時間を指定可能
     {
+        // A build, scale-up or delayed throw or chase still running stops first, as in
+        // GenerateOrbitingObjects.
+        if (generateCoroutine != null) StopCoroutine(generateCoroutine);
+        if (throwCoroutine != null) StopCoroutine(throwCoroutine);
+        StopAllActiveCoroutines();
+
         // A duration of zero means each object is destroyed after WaitForSeconds(0), one frame
         // apart.
         StartCoroutine(DestroyTargetObjectWithDotween(duration)); // durationを渡す
@@ -205,9 +211,9 @@ public class OrbitingObjectsV3 : MonoBehaviour
         {
             if (obj != null)
             {
-                // These coroutines are not stored, so restarting generation does not stop one that
-                // is still running.
-                StartCoroutine(ScaleObject(obj, Vector3.one, scaleUpTime));
+                // Kept in activeCoroutines, so restarting generation stops one that is still
+                // running.
+                activeCoroutines.Add(StartCoroutine(ScaleObject(obj, Vector3.one, scaleUpTime)));
             }
         }
 
@@ -411,6 +417,11 @@ public class OrbitingObjectsV3 : MonoBehaviour
     // 手動でオブジェクトを削除するメソッド
     public void ManualDestroyOrbitingObjects()
     {
+        // A build, scale-up or delayed throw or chase still running stops first, as in
+        // GenerateOrbitingObjects.
+        if (generateCoroutine != null) StopCoroutine(generateCoroutine);
+        if (throwCoroutine != null) StopCoroutine(throwCoroutine);
+        StopAllActiveCoroutines();
         StartCoroutine(DestroyOrbitingObjects());
     }
 
