@@ -219,18 +219,24 @@ public class TweenJobsTests
         Host.Run(1.5f);
         Assert.Contains("Log: Moved to random position", Host.Logs);
         Assert.Equal(2f, GameObject.Find("RandomTarget").transform.position.y);
+        // Move after move without a target, one fallback object is kept.
+        Host.Run(5f);
+        Assert.Single(Object.FindObjectsOfType<GameObject>(), g => g.name == "RandomTarget");
     }
 
     [Fact]
     public void ChainLightningAttackV2()
     {
-        Scene.Object("Enemy", new Vector3(3, 4, 0), "Enemy");
+        GameObject enemy = Scene.Object("Enemy", new Vector3(3, 4, 0), "Enemy");
         var chain = Scene.Make<ChainLightningAttackV2>("Chain");
         Host.Run(1.24f);
         // Past the target along the line to it, height included: 6 units at speed 5.
         Near(new Vector3(3.6f, 4.8f, 0), chain.transform.position, 0.001f);
         Near(new Vector3(0.6f, 0.8f, 0), chain.transform.forward, 0.001f);
         Assert.Contains("Log: Attacking Enemy", Host.Logs);
+        Object.Destroy(enemy);
+        Host.Run(6f);
+        Assert.Single(Object.FindObjectsOfType<GameObject>(), g => g.name == "RandomTarget");
     }
 
     [Fact]

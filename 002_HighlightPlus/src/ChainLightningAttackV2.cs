@@ -22,6 +22,7 @@ public class ChainLightningAttackV2 : MonoBehaviour
     public bool moveInXZPlane = false; // XZ平面のみで移動するかどうか
 
     private Transform currentTarget;
+    private Transform randomTarget;
     private int moveCount = 0; // 移動回数をカウント
     private bool isMoving = false; // 移動中フラグ
 
@@ -149,9 +150,10 @@ public class ChainLightningAttackV2 : MonoBehaviour
 
         if (currentTarget == null)
         {
-            // With no tagged objects a fresh empty object is created as the next target each time
-            // this runs, and none are removed.
-            currentTarget = new GameObject("RandomTarget").transform;
+            // With no tagged objects one empty object, made the first time, is moved to a new
+            // random point each time this runs.
+            if (randomTarget == null) randomTarget = new GameObject("RandomTarget").transform;
+            currentTarget = randomTarget;
             currentTarget.position = GetRandomPosition();
         }
     }
