@@ -90,7 +90,7 @@ public class GenerateOrbitingObjectsV2 : MonoBehaviour
             orbitParent.transform.position = transform.position;
 
             // 回転速度と距離変更速度の計算
-            for (int i = 0; i < numberOfObjects; i++)
+            for (int i = 0; i < orbitingObjects.Length; i++)
             {
                 // 配置オブジェクトの回転角度を計算（中心を基準に）
                 float angle = i * (360f / numberOfObjects) + t * rotationSpeed * orbitSpeed;

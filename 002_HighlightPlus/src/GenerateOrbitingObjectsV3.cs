@@ -102,7 +102,7 @@ public class GenerateOrbitingObjectsV3 : MonoBehaviour
 
             // Objects are spaced evenly: with 3 objects they start 120 degrees apart, and all
             // share one distance swinging between minDistance and maxDistance.
-            for (int i = 0; i < numberOfObjects; i++)
+            for (int i = 0; i < orbitingObjects.Length; i++)
             {
                 float angle = i * (360f / numberOfObjects) + time * rotationSpeed * orbitSpeed;
                 float currentDistance = Mathf.Lerp(minDistance, maxDistance, Mathf.PingPong(time * distanceChangeSpeed, 1.0f));

@@ -54,7 +54,7 @@ public class OrbitingObjects : MonoBehaviour
         float t = Time.time;
 
         // 回転速度と距離変更速度の計算
-        for (int i = 0; i < numberOfObjects; i++)
+        for (int i = 0; i < orbitingObjects.Length; i++)
         {
             // 配置オブジェクトの回転角度を計算（中心を基準に）
             float angle = i * (360f / numberOfObjects) + t * rotationSpeed * orbitSpeed;

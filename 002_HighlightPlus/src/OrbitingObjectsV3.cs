@@ -147,7 +147,7 @@ public class OrbitingObjectsV3 : MonoBehaviour
         {
             // OrbitParent is not a child of this object, so it is moved here by hand to follow it.
             orbitParent.transform.position = transform.position;
-            for (int i = 0; i < numberOfObjects; i++)
+            for (int i = 0; i < orbitingObjects.Length; i++)
             {
                 // With 3 objects at rotationSpeed 50 and orbitSpeed 1, each object turns 50
                 // degrees per second from its 0, 120 or 240 degree start.
