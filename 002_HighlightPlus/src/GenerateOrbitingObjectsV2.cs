@@ -184,13 +184,16 @@ public class GenerateOrbitingObjectsV2 : MonoBehaviour
     {
         yield return new WaitForSeconds(delayBeforeThrow);
         // FindTargetObject also sets a flat flyDirection, which the next lines replace with a
-        // direction that keeps the Y difference.
+        // flat direction measured from this object.
         FindTargetObject();
 
         if (targetObject != null)
         {
-            // Measured from this object, not from OrbitParent.
-            flyDirection = (targetObject.transform.position - transform.position).normalized;
+            // Measured from this object, not from OrbitParent, and level, as the flight keeps
+            // this object's height.
+            Vector3 targetPosition = targetObject.transform.position;
+            targetPosition.y = transform.position.y;
+            flyDirection = (targetPosition - transform.position).normalized;
             // If no target is found, the ring keeps orbiting.
             isFlyingTowardsTarget = true; // ターゲットに向かって飛ぶフラグを立てる
         }

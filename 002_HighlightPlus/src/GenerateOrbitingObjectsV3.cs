@@ -172,8 +172,10 @@ public class GenerateOrbitingObjectsV3 : MonoBehaviour
         if (targetObject != null)
         {
             // Overwrites the direction set inside FindTargetObject with one from this transform,
-            // which keeps the target's height.
-            flyDirection = (targetObject.transform.position - transform.position).normalized;
+            // level, as the flight keeps this transform's height.
+            Vector3 targetPosition = targetObject.transform.position;
+            targetPosition.y = transform.position.y;
+            flyDirection = (targetPosition - transform.position).normalized;
             isFlyingTowardsTarget = true;
         }
     }
