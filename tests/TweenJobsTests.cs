@@ -87,6 +87,15 @@ public class TweenJobsTests
         orbit.ManualDestroyOrbitingObjects();
         Host.Run(0.6f);
         Assert.Equal(1, throws);
+
+        // Generated again while the shrink-destroy runs: the new ring stays.
+        orbit.GenerateOrbitingObjects();
+        Host.Run(0.1f);
+        orbit.ManualDestroyTargetObjectAnim(0.1f);
+        Host.Frame();
+        orbit.GenerateOrbitingObjects();
+        Host.Run(0.5f);
+        Assert.Equal(3, GameObject.Find("OrbitParent").transform.childCount);
     }
 
     [Fact]

@@ -67,8 +67,8 @@ public class OrbitingObjectsV3 : MonoBehaviour
         StopAllActiveCoroutines();
 
         // A duration of zero means each object is destroyed after WaitForSeconds(0), one frame
-        // apart.
-        StartCoroutine(DestroyTargetObjectWithDotween(duration)); // durationを渡す
+        // apart. Kept in activeCoroutines, so a new generation stops it.
+        activeCoroutines.Add(StartCoroutine(DestroyTargetObjectWithDotween(duration))); // durationを渡す
     }
 
     // DOTweenを使用してオブジェクトを消すコルーチン
