@@ -69,7 +69,7 @@ public class CoreJobsTests
     public void GenerateOrbitingObjectsV3()
     {
         GameObject enemy = Scene.Object("Enemy", new Vector3(10, 0, 0), "Enemy");
-        Scene.Make<GenerateOrbitingObjectsV3>("Gen", g => { g.orbitPrefab = Host.Prefab("Ball"); g.targetTrack = true; g.transform.position = Vector3.up; });
+        GenerateOrbitingObjectsV3 gen = Scene.Make<GenerateOrbitingObjectsV3>("Gen", g => { g.orbitPrefab = Host.Prefab("Ball"); g.targetTrack = true; g.transform.position = Vector3.up; });
         // Track mode: the first frame finds the target, then the ring heads for it at flySpeed, at this object's height.
         Host.Run(0.04f);
         Transform parent = GameObject.Find("OrbitParent").transform;
@@ -77,6 +77,15 @@ public class CoreJobsTests
         enemy.transform.position = new Vector3(0, 5, 10);
         Host.Run(2f);
         Assert.InRange(Vector3.Distance(new Vector3(0, 1, 10), parent.position), 0f, 0.2f);
+        // Target gone: one search a second, each logging that none is found.
+        Object.Destroy(enemy);
+        Host.Run(2.5f);
+        Assert.Equal(3, Host.Logs.Count(l => l.StartsWith("Error:")));
+        // Deactivating stops the search; once active again the next frame starts another.
+        gen.gameObject.SetActive(false);
+        gen.gameObject.SetActive(true);
+        Host.Frame();
+        Assert.Equal(4, Host.Logs.Count(l => l.StartsWith("Error:")));
     }
 
     [Fact]

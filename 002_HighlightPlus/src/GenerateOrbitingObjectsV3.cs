@@ -32,11 +32,19 @@ public class GenerateOrbitingObjectsV3 : MonoBehaviour
     private Coroutine generateCoroutine;
     private Coroutine ringCoroutine;
     private Coroutine scaleCoroutine;
+    private Coroutine findTargetCoroutine;
 
 
     public void Start()
     {
         GenerateOrbitingObjects();
+    }
+
+    private void OnDisable()
+    {
+        // Deactivating stops the search coroutine, so the field is cleared for TrackTarget to
+        // start another.
+        findTargetCoroutine = null;
     }
 
     /// <summary>
@@ -230,9 +238,12 @@ public class GenerateOrbitingObjectsV3 : MonoBehaviour
     {
         if (targetObject == null)
         {
-            // Each frame without a target starts another search coroutine, so several can run
-            // together until one is found.
-            StartCoroutine(FindTargetObjectRepeatedly());
+            // A single search coroutine runs at a time. It clears this field when it ends, which
+            // allows the next search.
+            if (findTargetCoroutine == null)
+            {
+                findTargetCoroutine = StartCoroutine(FindTargetObjectRepeatedly());
+            }
             return;
         }
 
@@ -256,6 +267,7 @@ public class GenerateOrbitingObjectsV3 : MonoBehaviour
             FindTargetObject();
             yield return new WaitForSeconds(1.0f);
         }
+        findTargetCoroutine = null;
     }
 
     private IEnumerator ScaleObject(GameObject obj, Vector3 targetScale, float duration)
