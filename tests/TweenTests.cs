@@ -180,6 +180,17 @@ public class TweenTests
         Assert.False(emotes[0].activeSelf);
         Assert.True(emotes[1].activeSelf);
         Near(Vector3.one, emotes[1].transform.localScale);
+        Host.Run(4f);
+        ec.ShowEmote1();
+        Host.Run(1f);
+        ec.ShowEmote3();
+        Host.Run(0.2f);
+        ec.ShowEmote2(); // while emote 1 still hides for emote 3: emote 2 takes over the switch
+        Host.Run(4.35f);
+        ec.ShowEmote1(); // emote 2 still plays
+        Host.Run(0.1f);
+        Assert.False(emotes[0].activeSelf);
+        Assert.True(emotes[1].activeSelf);
     }
 
     [Fact]

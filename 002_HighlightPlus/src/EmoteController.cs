@@ -36,9 +36,9 @@ public class EmoteController : MonoBehaviour
         if (currentEmoteRoutine != null)
         {
             StopCoroutine(currentEmoteRoutine);
-            // The routine handle is only reassigned once the old emote has hidden, inside
-            // SwitchEmote.
-            StartCoroutine(SwitchEmote(emote, priority));
+            // The switch is tracked too, so a later request stops it; SwitchEmote hands the handle
+            // on to PlayEmote once the old emote has hidden.
+            currentEmoteRoutine = StartCoroutine(SwitchEmote(emote, priority));
         }
         else
         {
