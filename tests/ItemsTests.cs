@@ -79,6 +79,9 @@ public class ItemsTests
         cards.ActivateRandomChoice();
         Assert.True(a1.activeSelf && b2.activeSelf && !c1.activeSelf);
         Assert.Equal(0, maxed);
+        cards.ActivateRandomChoice(); // nothing left, but no member is at max level
+        Assert.Equal(0, maxed);
+        cards.FriendA.currentLevel = cards.FriendB.currentLevel = 3;
         cards.ActivateRandomChoice();
         Assert.Equal(1, maxed);
     }

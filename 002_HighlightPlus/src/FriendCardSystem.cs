@@ -27,7 +27,7 @@ public class FriendCardSystem : MonoBehaviour
 
     /// <summary>
     /// Unlocks one random eligible item from the party members; if none remain, the all-max event
-    /// fires instead.
+    /// fires when every party member has reached max level.
     /// </summary>
     public void ActivateRandomChoice()
     {
@@ -40,11 +40,11 @@ public class FriendCardSystem : MonoBehaviour
         AddAvailableItems(FriendB, availableItems);
         AddAvailableItems(FriendC, availableItems);
 
-        // アクティブにできるアイテムがない場合、UnityEventを発生させる
+        // アクティブにできるアイテムがない場合、最大レベルならUnityEventを発生させる
         if (availableItems.Count == 0)
         {
-            Debug.Log("すべてのアイテムがすでにアクティブです。UnityEventを発生させます。");
-            onAllPartyMembersMaxLevel?.Invoke(); // UnityEventを呼び出す
+            Debug.Log("すべてのアイテムがすでにアクティブです。最大レベルを確認します。");
+            CheckAllPartyMembersMaxLevel(); // 最大レベルならUnityEventを呼び出す
             return; // 次の処理に進まないよう、ここで終了
         }
 
