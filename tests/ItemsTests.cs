@@ -38,6 +38,11 @@ public class ItemsTests
         Assert.Contains(Host.Logs, l => l.StartsWith("Warning: "));
         other.CopyExcludedItemIDsFromOther();
         Assert.Equal(gen.excludedItemIDs, other.excludedItemIDs);
+        other.tag = "Gen";
+        other.excludedItemIDs.Remove(1);
+        Host.Set(gen, "linkedGeneratorTag", "Gen"); // gen itself is found first
+        gen.CopyExcludedItemIDsFromOther();
+        Assert.Equal(new[] { 2 }, gen.excludedItemIDs);
     }
 
     [Fact]

@@ -60,8 +60,8 @@ public class ItemGenerator : MonoBehaviour
 
     public void CopyExcludedItemIDsFromOther()
     {
-        // Copies from the first object carrying this tag that has an ItemGenerator; that can be
-        // this same object.
+        // Copies from the first object carrying this tag that has an ItemGenerator other than this
+        // one.
         ItemGenerator linkedGenerator = FindLinkedGenerator();
         if (linkedGenerator != null)
         {
@@ -81,7 +81,7 @@ public class ItemGenerator : MonoBehaviour
         foreach (GameObject generatorObject in generatorObjects)
         {
             ItemGenerator generatorComponent = generatorObject.GetComponent<ItemGenerator>();
-            if (generatorComponent != null)
+            if (generatorComponent != null && generatorComponent != this)
             {
                 return generatorComponent;
             }
