@@ -329,8 +329,9 @@ public class CoreJobsTests
         parent.localScale = Vector3.one * 3f;
         player.localScale = Vector3.one * 2f;
         player.rotation = Quaternion.Euler(0, 90, 0);
-        Scene.Make<PrefabWorldRotateSpawner>("Spawner", s =>
-            { s.prefab = Host.Prefab("Shot"); s.player = player; s.useParentScale = s.selfDestroy = true; s.destroyAfterSeconds = 1f; }).SpawnPrefab();
+        PrefabWorldRotateSpawner spawner = Scene.Make<PrefabWorldRotateSpawner>("Spawner", s =>
+            { s.prefab = Host.Prefab("Shot"); s.player = player; s.useParentScale = s.selfDestroy = true; s.destroyAfterSeconds = 1f; });
+        spawner.SpawnPrefab();
         Transform shot = Clones("Shot")[0].transform;
         Assert.Equal(new Vector3(1, 0, 0), shot.position);
         Assert.Equal(Quaternion.Euler(0, 90, 0), shot.rotation);
@@ -339,6 +340,10 @@ public class CoreJobsTests
         Assert.Equal(Vector3.zero, shot.localScale);
         Host.Run(0.1f);
         Assert.True(shot == null);
+        parent.rotation = Quaternion.Euler(0, 45, 0); // the player now faces 135 degrees
+        spawner.useParentRotation = true;
+        spawner.SpawnPrefab();
+        Assert.Equal(Quaternion.Euler(0, 135, 0), Clones("Shot")[0].transform.rotation);
     }
 
     [Fact]

@@ -29,8 +29,8 @@ public class PrefabWorldRotateSpawner : MonoBehaviour
         // If useParentRotation is true, multiply all parent rotations
         if (useParentRotation)
         {
-            // Multiplies the world rotations of every ancestor, which counts parent rotations more
-            // than once because Transform.rotation already includes them.
+            // Multiplies the local rotations of the player and every ancestor, which gives the
+            // player's world rotation.
             worldRotation = GetTotalRotation(player);
         }
 
@@ -80,7 +80,7 @@ public class PrefabWorldRotateSpawner : MonoBehaviour
         // Loop up through the hierarchy, multiplying rotations
         while (currentTransform != null)
         {
-            totalRotation = totalRotation * currentTransform.rotation;
+            totalRotation = currentTransform.localRotation * totalRotation;
             currentTransform = currentTransform.parent;
         }
 
