@@ -80,9 +80,16 @@ public class CoreTests
         Host.Run(0.52f);
         Assert.False(bullet.activeSelf);
 
+        Transform parent = new GameObject("Parent").transform;
+        parent.rotation = Quaternion.Euler(0, 45, 0);
+        spawner.transform.SetParent(parent, false);
+        spawner.SpawnObjectWithParentRotation();
+        Assert.Equal(135f, Object.FindObjectOfType<PoolObjectv2024>().transform.eulerAngles.y, 3);
+        Assert.Equal(2, spawned);
+
         spawner.objectTag = "None";
         spawner.SpawnObjectWithParentRotation();
-        Assert.Equal(1, spawned);
+        Assert.Equal(2, spawned);
         Assert.Contains("Warning: Failed to spawn object from pool with tag: None", Host.Logs);
     }
 

@@ -64,11 +64,11 @@ public class ObjectSpawnerv2024v2Inspector : MonoBehaviour
         Transform current = transform;
         Quaternion parentRotation = Quaternion.identity;
 
-        // Walks up to the root and multiplies each world rotation; since each world rotation
-        // already includes its parents, ancestors are counted more than once.
+        // Walks up to the root and multiplies each local rotation, which gives this object's world
+        // rotation.
         while (current != null)
         {
-            parentRotation *= current.rotation;
+            parentRotation = current.localRotation * parentRotation;
             current = current.parent;
         }
 
