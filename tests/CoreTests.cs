@@ -40,6 +40,11 @@ public class CoreTests
         Assert.Equal(new[] { a, b }, new[] { c, d });
         Assert.DoesNotContain(e, new[] { a, b });
         Assert.Equal("Bullet(Clone)", e.name);
+        Host.Run(0.2f);
+        c.SetActive(false); // back early, then spawned again: its first timer is gone
+        Assert.Same(c, pool.GetObjectFromPool("Bullet", Vector3.zero, Quaternion.identity));
+        Host.Run(0.4f);
+        Assert.True(c.activeSelf);
 
         Assert.Null(pool.GetObjectFromPool("Missing", Vector3.zero, Quaternion.identity));
         Assert.Contains("Warning: Pool with tag Missing doesn't exist.", Host.Logs);

@@ -91,7 +91,8 @@ public class PoolManagerv2024 : MonoBehaviour
             }
 
             // プールに戻す時間に基づいてコルーチンを開始
-            StartCoroutine(ReturnToPoolAfterDelay(objectToSpawn, tag));
+            // It runs on the pooled object, so disabling the object early stops it with it.
+            objectToSpawn.GetComponent<PoolObjectv2024>().StartCoroutine(ReturnToPoolAfterDelay(objectToSpawn, tag));
 
 
 
@@ -118,7 +119,7 @@ public class PoolManagerv2024 : MonoBehaviour
                 }
 
                 // プールに戻す時間に基づいてコルーチンを開始
-                StartCoroutine(ReturnToPoolAfterDelay(newObject, tag));
+                poolObject.StartCoroutine(ReturnToPoolAfterDelay(newObject, tag));
 
                 return newObject;
             }
