@@ -46,22 +46,27 @@ public class AddressablesTests
         Assert.Equal(new Vector3(1, 2, 3), clone.transform.position);
         Assert.Equal(90f, clone.transform.eulerAngles.y, 3);
 
-        Assert.Throws<System.Exception>(() => loader.LoadAndInstantiatePrefab()); // still loaded
-        Assert.Contains(Host.Logs, l => l.StartsWith("Error: Attempting to load AssetReference"));
+        loader.LoadAndInstantiatePrefab(); // still loaded: the held load gives another instance
         Host.Run(0.04f);
-        Assert.Single(Named("Crate(Clone)"));
+        Assert.Equal(2, Named("Crate(Clone)").Length);
 
         loader.UnloadPrefab(clone);
         Host.Frame();
         Assert.True(clone == null);
         loader.LoadAndInstantiatePrefab();
+        loader.LoadAndInstantiatePrefab(); // while the load is under way
         Host.Run(0.04f);
-        Assert.Single(Named("Crate(Clone)"));
+        Assert.Equal(3, Named("Crate(Clone)").Length);
+        Assert.DoesNotContain(Host.Logs, l => l.StartsWith("Error: "));
 
         loader.prefabReference = new AssetReference("Missing");
         loader.LoadAndInstantiatePrefab();
         Host.Run(0.04f);
         Assert.Contains("Error: Failed to load the prefab from Addressables.", Host.Logs);
+        Asset("Missing");
+        loader.LoadAndInstantiatePrefab(); // a failed load is not kept
+        Host.Run(0.04f);
+        Assert.Single(Named("Missing(Clone)"));
     }
 
     [Fact]

@@ -11,13 +11,16 @@ public class AddressableLoader : MonoBehaviour
     }
     #region プレハブ ロード＆インスタンシエイト
     /// <summary>
-    /// Loads once: a second call before UnloadPrefab gets Addressables' already-loaded error and
-    /// spawns nothing.
+    /// Each call spawns another instance; the reference loads once until UnloadPrefab, so a later
+    /// call reuses the load it holds, finished or under way.
     /// </summary>
     public void LoadAndInstantiatePrefab()
     {
         // プレハブの非同期ロードとインスタンシエイト
-        prefabReference.LoadAssetAsync<GameObject>().Completed += OnPrefabLoaded;
+        AsyncOperationHandle<GameObject> handle = prefabReference.IsValid()
+            ? prefabReference.OperationHandle.Convert<GameObject>()
+            : prefabReference.LoadAssetAsync<GameObject>();
+        handle.Completed += OnPrefabLoaded;
     }
 
     private void OnPrefabLoaded(AsyncOperationHandle<GameObject> obj)
@@ -30,6 +33,8 @@ public class AddressableLoader : MonoBehaviour
         else
         {
             Debug.LogError("Failed to load the prefab from Addressables.");
+            // The failed load is released, so the next call loads again.
+            prefabReference.ReleaseAsset();
         }
     }
 

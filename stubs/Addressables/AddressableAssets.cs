@@ -40,6 +40,10 @@ namespace UnityEngine.AddressableAssets
             return new AsyncOperationHandle<TObject>(operation);
         }
 
+        public bool IsValid() => operation != null && operation.valid;
+
+        public AsyncOperationHandle OperationHandle => new AsyncOperationHandle(operation);
+
         public void ReleaseAsset()
         {
             if (operation == null || !operation.valid)

@@ -59,6 +59,15 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
         }
     }
 
+    public struct AsyncOperationHandle
+    {
+        internal readonly Operation op;
+
+        internal AsyncOperationHandle(Operation op) { this.op = op; }
+
+        public AsyncOperationHandle<TObject> Convert<TObject>() => new AsyncOperationHandle<TObject>(op);
+    }
+
     public struct AsyncOperationHandle<TObject>
     {
         internal readonly Operation op;
