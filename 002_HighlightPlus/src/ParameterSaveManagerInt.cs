@@ -135,7 +135,7 @@ public class ParameterSaveManagerInt : MonoBehaviour
         SaveInt(characterID, parameterType, currentValue + amount);
     }
 
-    public void SaveIntB(characterID characterID, ParameterType parameterType, int value)
+    public void SaveIntB(characterID characterID, ParameterTypeB parameterType, int value)
     {
         // キャラクターIDを取得
         string charID = characterID.ToString();
@@ -147,7 +147,7 @@ public class ParameterSaveManagerInt : MonoBehaviour
         ES3.Save(key, value, settings);
     }
 
-    public int LoadIntB(characterID characterID, ParameterType parameterType, int defaultValue = 1)
+    public int LoadIntB(characterID characterID, ParameterTypeB parameterType, int defaultValue = 1)
     {
         // キャラクターIDを取得
         string charID = characterID.ToString();
@@ -163,7 +163,7 @@ public class ParameterSaveManagerInt : MonoBehaviour
     /// With ID3 and MoneyLv the key is "ID3_Money". The format must match in save and load or
     /// stored values become unreachable.
     /// </summary>
-    private string GenerateParameterKey(string characterID, ParameterType parameterType)
+    private string GenerateParameterKey(string characterID, System.Enum parameterType)
     {
         return string.Format("{0}_{1}", characterID, parameterType);
     }
