@@ -60,6 +60,12 @@ public class AddressableLoaderV3 : MonoBehaviour
             Debug.LogWarning("Asset is already loaded, skipping reload.");
             return;
         }
+
+        if (instantiatedPrefab != null)
+        {
+            UnloadPrefab();
+        }
+
         // プレハブの非同期ロードとインスタンス化
         prefabReference.LoadAssetAsync<GameObject>().Completed += OnPrefabLoaded;
     }
