@@ -22,11 +22,11 @@ public class AddressableLoaderAnimHumanoid : MonoBehaviour
     public void LoadCharacterByIndex(int index)
     {
         // The previous model is released before the next load starts, so only one model sits under
-        // the player at a time.
-        if (currentCharacter != null)
+        // the player at a time; a load still under way is released too, so its model never appears.
+        if (loadHandle.IsValid())
         {
             // 以前のキャラクターとそのハンドルを解放し、ロードを初期化する
-            Addressables.ReleaseInstance(currentCharacter);
+            Addressables.Release(loadHandle);
             currentCharacter = null;
         }
 
@@ -83,8 +83,8 @@ public class AddressableLoaderAnimHumanoid : MonoBehaviour
         // アドレッサブルのハンドルを解放
         if (loadHandle.IsValid())
         {
-            // Only the latest handle is stored, so an earlier handle replaced by a new load is not
-            // released here.
+            // Each earlier handle was released when a new load replaced it, so only the latest is
+            // left.
             Addressables.Release(loadHandle);
         }
     }
