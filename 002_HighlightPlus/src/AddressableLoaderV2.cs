@@ -38,6 +38,7 @@ public class AddressableLoaderV2 : MonoBehaviour
             else
             {
                 Debug.LogError("Failed to load the prefab from Addressables.");
+                Addressables.Release(obj); // 失敗したハンドルも解放し、次のロードを可能にする
             }
         };
     }
@@ -67,6 +68,7 @@ public class AddressableLoaderV2 : MonoBehaviour
         else
         {
             Debug.LogError("Failed to load the prefab from Addressables.");
+            Addressables.Release(obj); // 失敗したハンドルも解放し、次のロードを可能にする
         }
     }
 
