@@ -186,7 +186,9 @@ public class TweenTests
         ec.ShowEmote3();
         Host.Run(0.2f);
         ec.ShowEmote2(); // while emote 1 still hides for emote 3: emote 2 takes over the switch
-        Host.Run(4.35f);
+        Host.Run(0.1f);
+        ec.ShowEmote3(); // lower than emote 2: ignored
+        Host.Run(4.25f);
         ec.ShowEmote1(); // emote 2 still plays
         Host.Run(0.1f);
         Assert.False(emotes[0].activeSelf);

@@ -37,7 +37,9 @@ public class EmoteController : MonoBehaviour
         {
             StopCoroutine(currentEmoteRoutine);
             // The switch is tracked too, so a later request stops it; SwitchEmote hands the handle
-            // on to PlayEmote once the old emote has hidden.
+            // on to PlayEmote once the old emote has hidden. Its priority is claimed now, so a
+            // request during the hide is compared against it.
+            currentPriority = priority;
             currentEmoteRoutine = StartCoroutine(SwitchEmote(emote, priority));
         }
         else
