@@ -49,10 +49,7 @@ public class GenerateOrbitingObjectsV2 : MonoBehaviour
     {
         // Stopping these coroutines, the nested grow or shrink included, keeps an earlier
         // generate, destroy or throw from running alongside the new one.
-        if (generateCoroutine != null) StopCoroutine(generateCoroutine);
-        if (throwCoroutine != null) StopCoroutine(throwCoroutine);
-        if (ringCoroutine != null) StopCoroutine(ringCoroutine);
-        if (scaleCoroutine != null) StopCoroutine(scaleCoroutine);
+        StopRunningCoroutines();
 
         // The new ring starts in orbit mode even if the previous one was flying.
         isFlyingTowardsTarget = false; // フラグをリセット
@@ -303,10 +300,16 @@ public class GenerateOrbitingObjectsV2 : MonoBehaviour
     public void ManualDestroyOrbitingObjects()
     {
         // A generate, throw or destroy still running stops first, as in GenerateOrbitingObjects.
+        StopRunningCoroutines();
+        ringCoroutine = StartCoroutine(DestroyOrbitingObjects());
+    }
+
+    // 実行中の生成・投擲・拡大縮小コルーチンをすべて停止する
+    private void StopRunningCoroutines()
+    {
         if (generateCoroutine != null) StopCoroutine(generateCoroutine);
         if (throwCoroutine != null) StopCoroutine(throwCoroutine);
         if (ringCoroutine != null) StopCoroutine(ringCoroutine);
         if (scaleCoroutine != null) StopCoroutine(scaleCoroutine);
-        ringCoroutine = StartCoroutine(DestroyOrbitingObjects());
     }
 }

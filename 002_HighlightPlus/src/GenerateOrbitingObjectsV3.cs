@@ -53,26 +53,7 @@ public class GenerateOrbitingObjectsV3 : MonoBehaviour
     /// </summary>
     public void GenerateOrbitingObjects()
     {
-        if (generateCoroutine != null)
-        {
-            StopCoroutine(generateCoroutine);
-        }
-
-        if (throwCoroutine != null)
-        {
-            StopCoroutine(throwCoroutine);
-        }
-
-        if (ringCoroutine != null)
-        {
-            StopCoroutine(ringCoroutine);
-        }
-
-        if (scaleCoroutine != null)
-        {
-            StopCoroutine(scaleCoroutine);
-        }
-
+        StopRunningCoroutines();
         isFlyingTowardsTarget = false;
         generateCoroutine = StartCoroutine(DestroyAndGenerateOrbitingObjects());
     }
@@ -324,6 +305,15 @@ public class GenerateOrbitingObjectsV3 : MonoBehaviour
     public void ManualDestroyOrbitingObjects()
     {
         // A build, throw or destroy still running stops first, as in GenerateOrbitingObjects.
+        StopRunningCoroutines();
+        ringCoroutine = StartCoroutine(DestroyOrbitingObjects());
+    }
+
+    /// <summary>
+    /// Stops the running build, destroy and throw, and the grow or shrink nested in them.
+    /// </summary>
+    private void StopRunningCoroutines()
+    {
         if (generateCoroutine != null)
         {
             StopCoroutine(generateCoroutine);
@@ -343,7 +333,5 @@ public class GenerateOrbitingObjectsV3 : MonoBehaviour
         {
             StopCoroutine(scaleCoroutine);
         }
-
-        ringCoroutine = StartCoroutine(DestroyOrbitingObjects());
     }
 }

@@ -62,8 +62,6 @@ public class OrbitingObjectsV3 : MonoBehaviour
     {
         // A build, scale-up or delayed throw or chase still running stops first, as in
         // GenerateOrbitingObjects.
-        if (generateCoroutine != null) StopCoroutine(generateCoroutine);
-        if (throwCoroutine != null) StopCoroutine(throwCoroutine);
         StopAllActiveCoroutines();
 
         // A duration of zero means each object is destroyed after WaitForSeconds(0), one frame
@@ -104,11 +102,8 @@ public class OrbitingObjectsV3 : MonoBehaviour
 
     public void GenerateOrbitingObjects()
     {
-        if (generateCoroutine != null) StopCoroutine(generateCoroutine);
-        if (throwCoroutine != null) StopCoroutine(throwCoroutine);
-
-        // Stops only coroutines listed in activeCoroutines. Coroutines held in the other fields
-        // are stopped just above.
+        // Stops the build and the delayed throw or chase held in their fields, and every
+        // coroutine listed in activeCoroutines.
         StopAllActiveCoroutines(); // すべての処理をリセット
 
         isFlyingTowardsTarget = false; // プレハブが飛ぶフラグをリセット
@@ -407,6 +402,8 @@ public class OrbitingObjectsV3 : MonoBehaviour
     // すべてのアクティブなコルーチンを停止するメソッド
     private void StopAllActiveCoroutines()
     {
+        if (generateCoroutine != null) StopCoroutine(generateCoroutine);
+        if (throwCoroutine != null) StopCoroutine(throwCoroutine);
         foreach (var coroutine in activeCoroutines)
         {
             StopCoroutine(coroutine);
@@ -419,8 +416,6 @@ public class OrbitingObjectsV3 : MonoBehaviour
     {
         // A build, scale-up or delayed throw or chase still running stops first, as in
         // GenerateOrbitingObjects.
-        if (generateCoroutine != null) StopCoroutine(generateCoroutine);
-        if (throwCoroutine != null) StopCoroutine(throwCoroutine);
         StopAllActiveCoroutines();
         StartCoroutine(DestroyOrbitingObjects());
     }
