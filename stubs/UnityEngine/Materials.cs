@@ -103,7 +103,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Loads from the game's Resources folders: every folder named Resources under the 00*_*/src trees of the
+    /// Loads from the game's Resources folders: every folder named Resources under the Game folder of the
     /// checkout the program runs from (found by walking up from the output folder). A .mat file gives a
     /// Material, a .shader file a Shader, both named after the file; absent → null.
     /// </summary>
@@ -135,12 +135,9 @@ namespace UnityEngine
             folders = new List<string>();
             for (DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
             {
-                DirectoryInfo[] trees = dir.GetDirectories("00*_*").Where(d => Directory.Exists(Path.Combine(d.FullName, "src"))).ToArray();
-                if (trees.Length == 0) continue;
-                foreach (DirectoryInfo tree in trees)
-                {
-                    folders.AddRange(Directory.GetDirectories(Path.Combine(tree.FullName, "src"), "Resources", SearchOption.AllDirectories));
-                }
+                string game = Path.Combine(dir.FullName, "Game");
+                if (!File.Exists(Path.Combine(game, "Game.csproj"))) continue;
+                folders.AddRange(Directory.GetDirectories(game, "Resources", SearchOption.AllDirectories));
                 break;
             }
             return folders;
