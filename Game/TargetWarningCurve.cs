@@ -65,7 +65,7 @@ public class TargetWarningCurve : MonoBehaviour
             // Spacing uses i / numberOfWarnings, so the first marker sits at this object and the
             // last one stops short of warningDistance. With 5 markers and 10 units, they fall at
             // 0, 2, 4, 6 and 8.
-            Vector3 warningPosition = transform.position + direction * (warningDistance * ((float)i / (float)numberOfWarnings));
+            Vector3 warningPosition = transform.position + direction * (warningDistance * ((float)i / numberOfWarnings));
             // Flattens every marker to this object's height, so the markers stay level even when
             // the target is above or below.
             warningPosition.y = transform.position.y + warningHeightOffset; // Warningの高さを調整

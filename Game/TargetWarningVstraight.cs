@@ -66,7 +66,7 @@ public class TargetWarningVstraight : MonoBehaviour
         for (int i = 0; i < numberOfWarnings; i++)
         {
             // Warningの位置を計算
-            Vector3 warningPosition = transform.position + initialDirection * (warningDistance * ((float)i / (float)numberOfWarnings));
+            Vector3 warningPosition = transform.position + initialDirection * (warningDistance * ((float)i / numberOfWarnings));
             warningPosition.y = transform.position.y + warningHeightOffset; // Warningの高さを調整
 
             // Warningを生成

@@ -231,17 +231,17 @@ namespace Nordarex.GLAMOR.VolFx
             var cam = isRG ? Camera.main : renderingData.cameraData.camera;
             if (settings.useDepthTexture.value) cam.depthTextureMode |= DepthTextureMode.Depth;
 
-            Vector3 v1 = Vector3.one * 0.5f;
+            Vector3 sunViewportPos = Vector3.one * 0.5f;
 
             // A zero sunTransform is taken to mean no sun position is set, and the shafts are
             // centred on the screen.
             if (settings.sunTransform.value != Vector3.zero)
             {
-                v1 = cam.WorldToViewportPoint(settings.sunTransform.value);
+                sunViewportPos = cam.WorldToViewportPoint(settings.sunTransform.value);
             }
             else
             {
-                v1 = new Vector3(0.5f, 0.5f, 0);
+                sunViewportPos = new Vector3(0.5f, 0.5f, 0);
             }
 
             // The float result is truncated. For example, 1920 / 2 gives 960.
@@ -346,7 +346,7 @@ namespace Nordarex.GLAMOR.VolFx
                 // Each pass widens the radial blur. With sunShaftBlurRadius 2.5, the first
                 // iteration gives 2.5*6/768 ≈ 0.0195 after its first blit and 2.5*12/768 ≈ 0.039
                 // after its second. The next iteration uses factors 18 and 24.
-                blurRadius = settings.sunShaftBlurRadius.value * (((float)it2 * 2.0f + 1.0f) * 6.0f) / 768.0f;
+                blurRadius = settings.sunShaftBlurRadius.value * ((it2 * 2.0f + 1.0f) * 6.0f) / 768.0f;
                 mat.SetVector("_BlurRadius4", new Vector4(blurRadius, blurRadius, 0.0f, 0.0f));
 
                 // This re-acquires lrDepthBuffer at the full opaqueDesc size, while lrColorB stays
@@ -358,13 +358,13 @@ namespace Nordarex.GLAMOR.VolFx
 
                 // This radius is what the next iteration's first blit reads, so it has to be set
                 // after the second blit of this iteration.
-                blurRadius = settings.sunShaftBlurRadius.value * (((float)it2 * 2.0f + 2.0f) * 6.0f) / 768.0f;
+                blurRadius = settings.sunShaftBlurRadius.value * ((it2 * 2.0f + 2.0f) * 6.0f) / 768.0f;
                 mat.SetVector("_BlurRadius4", new Vector4(blurRadius, blurRadius, 0.0f, 0.0f));
             }
 
 
             // put together:
-            if (v1.z >= 0.0f)
+            if (sunViewportPos.z >= 0.0f)
             {
                 Vector4 sunColor = new Vector4(settings.sunColor.value.r, settings.sunColor.value.g, settings.sunColor.value.b, settings.sunColor.value.a) * settings.sunShaftIntensity.value;
                 mat.SetVector("_SunColor", sunColor);
