@@ -172,10 +172,10 @@ public class CreatureAttack : MonoBehaviour
     private void SearchForTarget()
     {
         // Takes whichever tagged object the engine returns first, not the nearest.
-        GameObject closestTarget = GameObject.FindGameObjectWithTag(targetTag); // タグ名に基づいてターゲットを探す
-        if (closestTarget != null)
+        GameObject targetObject = GameObject.FindGameObjectWithTag(targetTag); // タグ名に基づいてターゲットを探す
+        if (targetObject != null)
         {
-            target = closestTarget.transform; // 見つかったオブジェクトをターゲットに設定
+            target = targetObject.transform; // 見つかったオブジェクトをターゲットに設定
         }
         else
         {

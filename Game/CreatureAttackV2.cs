@@ -183,10 +183,10 @@ public class CreatureAttackV2 : MonoBehaviour
     // ターゲットを探すメソッド
     private void SearchForTarget()
     {
-        GameObject closestTarget = GameObject.FindGameObjectWithTag(targetTag);
-        if (closestTarget != null)
+        GameObject targetObject = GameObject.FindGameObjectWithTag(targetTag);
+        if (targetObject != null)
         {
-            target = closestTarget.transform;
+            target = targetObject.transform;
         }
         else
         {

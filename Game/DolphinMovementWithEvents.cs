@@ -143,7 +143,7 @@ public class DolphinMovementWithEvents : MonoBehaviour
     private void ApplySmoothRotation(float t)
     {
         // Interpolate rotation from -45 to 45 degrees as the dolphin moves along the bezier curve
-        float zRotation = Mathf.Lerp(-45f, 45f, t);
+        float xRotation = Mathf.Lerp(-45f, 45f, t);
 
         // Calculate the target rotation towards endPosition
         Vector3 directionToEnd = (endPosition - startPosition).normalized;
@@ -152,7 +152,7 @@ public class DolphinMovementWithEvents : MonoBehaviour
         float yRotation = Quaternion.LookRotation(new Vector3(directionToEnd.x, 0, directionToEnd.z)).eulerAngles.y;
 
         // Apply the new rotation smoothly
-        Quaternion newRotation = Quaternion.Euler(zRotation, yRotation, 0);
+        Quaternion newRotation = Quaternion.Euler(xRotation, yRotation, 0);
         // Slerp by deltaTime times rotationSpeed eases towards the pose rather than snapping, so
         // the turn lags behind the arc.
         transform.rotation = Quaternion.Slerp(transform.rotation, newRotation, Time.deltaTime * rotationSpeed);

@@ -56,18 +56,18 @@ public class MpAttack : MonoBehaviour
     /// </summary>
     public void MPconsumption()
     {
-        float ca = MpManager.GetComponent<MpManager>().Mp - consumptionMP;
-        MP = ca;
+        float remainingMp = MpManager.GetComponent<MpManager>().Mp - consumptionMP;
+        MP = remainingMp;
         // A small tolerance below zero: MP 5 with a cost of 5.05 gives -0.05, so the attack still
         // goes through.
-        if (ca <= -0.1f)
+        if (remainingMp <= -0.1f)
         {
             FailedEvent.Invoke();
         }
         else
         {
             // MP is subtracted only on success; a failed attempt leaves the gauge unchanged.
-            MpManager.GetComponent<MpManager>().Mp = ca;
+            MpManager.GetComponent<MpManager>().Mp = remainingMp;
             ShotEvent.Invoke();
         }
     }
@@ -77,8 +77,8 @@ public class MpAttack : MonoBehaviour
     /// </summary>
     public void CheckMP()
     {
-        float ca = MpManager.GetComponent<MpManager>().Mp - consumptionMP;
-        if (ca <= -0.1f)
+        float remainingMp = MpManager.GetComponent<MpManager>().Mp - consumptionMP;
+        if (remainingMp <= -0.1f)
         {
             FailedEvent.Invoke();
             MP = 0f;
@@ -86,7 +86,7 @@ public class MpAttack : MonoBehaviour
         else
         {
             SuccessEvent.Invoke();
-            MP = ca;
+            MP = remainingMp;
         }
     }
 }

@@ -140,12 +140,12 @@ namespace MoreMountains.InventoryEngine
         /// <summary>
         /// どのスロットがあるかチェック用で最後のセーブスロットの場所を知る
         /// </summary>
-        public void SlotNumberSave(int SlotID)
+        public void SlotNumberSave(int slotID)
         {
 
-            SlotIDNumber = SlotID;
+            SlotIDNumber = slotID;
 
-            ES3.Save<int>("SaveSlotNumber", SlotID);
+            ES3.Save<int>("SaveSlotNumber", slotID);
         }
         /// <summary>
         /// 一番初めはスロット番号１になる

@@ -120,12 +120,12 @@ namespace MoreMountains.InventoryEngine
         /// <summary>
         /// どのスロットがあるかチェック用で最後のセーブスロットの場所を知る
         /// </summary>
-        public void SlotNumberSave(int SlotID)
+        public void SlotNumberSave(int slotID)
         {
 
-            SlotIDNumber = SlotID;
+            SlotIDNumber = slotID;
 
-            ES3.Save<int>("SaveSlotNumber", SlotID);
+            ES3.Save<int>("SaveSlotNumber", slotID);
         }
         /// <summary>
         /// 一番初めはスロット番号１になる
@@ -278,9 +278,9 @@ namespace MoreMountains.InventoryEngine
 
             return SelectSTAGE;
         }
-        public void NextAdvSceneNameSet(string SerectStageName)
+        public void NextAdvSceneNameSet(string nextAdvSceneName)
         {
-            NextAdvSceneName = SerectStageName;
+            NextAdvSceneName = nextAdvSceneName;
             ES3.Save("NextAdvSceneName", NextAdvSceneName);
         }
         public string NextAdvSceneNameCheck()
@@ -293,13 +293,13 @@ namespace MoreMountains.InventoryEngine
         /// Story level only moves forward: saving 2 after 5 is ignored, saving 5 again rewrites 5,
         /// and SinarioLevelReset is the only way down.
         /// </summary>
-        public void SinarioLevelset(int SinarioLevel)
+        public void SinarioLevelset(int newLevel)
         {
             // Reads the stored value rather than the SinarioLevel field, so a stale field cannot
             // block progress.
-            if(ES3.Load<int>("SinarioLevel", 0) <= SinarioLevel)
+            if(ES3.Load<int>("SinarioLevel", 0) <= newLevel)
             {
-                ES3.Save("SinarioLevel", SinarioLevel);
+                ES3.Save("SinarioLevel", newLevel);
             }
             
         }
@@ -471,8 +471,7 @@ namespace MoreMountains.InventoryEngine
         /// </summary>
         public void WeaponLevelAdd1()
         {
-            int i = WeaponLevelCheck();
-            WeaponLevel = i + 1;
+            WeaponLevel = WeaponLevelCheck() + 1;
             ES3.Save("WeaponLevel", WeaponLevel);
         }
         public void DushLevelSet(int setDushLevel)
@@ -493,8 +492,7 @@ namespace MoreMountains.InventoryEngine
         }
         public void DushLevelAdd1()
         {
-            int i = DushLevelCheck();
-            DushLevel = i + 1;
+            DushLevel = DushLevelCheck() + 1;
             ES3.Save("DushLevel", DushLevel);
         }
 
@@ -509,8 +507,7 @@ namespace MoreMountains.InventoryEngine
 
         public void EqLevelAdd1()
         {
-            int i = EqLevelCheck();
-            EqPiasuLevel = i + 1;
+            EqPiasuLevel = EqLevelCheck() + 1;
             ES3.Save("EqLevel", EqPiasuLevel);
         }
         public int EqLevelCheck()
@@ -568,8 +565,7 @@ namespace MoreMountains.InventoryEngine
         /// </summary>
         public void ShopHpMpLevelAdd1()
         {
-            int i = ShopHpMpLevelCheck();
-            ShopHpMpLevel = i + 1;
+            ShopHpMpLevel = ShopHpMpLevelCheck() + 1;
             ES3.Save("ShopHpMpLevel", ShopHpMpLevel);
         }
         public int ShopHpMpLevelCheck()
@@ -588,8 +584,7 @@ namespace MoreMountains.InventoryEngine
         }
         public void ShopWpLevelAdd1()
         {
-            int i = ShopWpLevelCheck();
-            ShopWpLevel = i + 1;
+            ShopWpLevel = ShopWpLevelCheck() + 1;
             ES3.Save("ShopWpLevel", ShopWpLevel);
         }
         public int ShopWpLevelCheck()
@@ -608,8 +603,7 @@ namespace MoreMountains.InventoryEngine
         }
         public void ShopDushLevelAdd1()
         {
-            int i = ShopDushLevelCheck();
-            ShopDushLevel = i + 1;
+            ShopDushLevel = ShopDushLevelCheck() + 1;
             ES3.Save("ShopDushLevel", ShopDushLevel);
         }
         public int ShopDushLevelCheck()
