@@ -47,7 +47,7 @@ public class ItemGenerator : MonoBehaviour
         int randomIndex = Random.Range(0, availableItems.Count);
         ItemData randomItem = availableItems[randomIndex];
 
-        GameObject generatedItemPrefab = Instantiate(randomItem.itemPrefab, spawnPositionObject.position, Quaternion.identity);
+        Instantiate(randomItem.itemPrefab, spawnPositionObject.position, Quaternion.identity);
 
         // Recording the spawned ID keeps the next call from picking it again.
         excludedItemIDs.Add(randomItem.itemID);

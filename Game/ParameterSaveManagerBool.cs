@@ -148,8 +148,7 @@ public class ParameterSaveManagerBool : MonoBehaviour
         ParameterSaveManagerBool.ParameterType parameterType
         )
     {
-        string characterKey = characterID.ToString();
-        // The local string above is not used; loading always uses the default of false.
+        // Loading always uses the default of false.
         return LoadBool(characterID, parameterType);
     }
 
@@ -161,7 +160,6 @@ public class ParameterSaveManagerBool : MonoBehaviour
         ParameterSaveManagerBool.ParameterType parameterType
         )
     {
-        string characterKey = characterID.ToString();
         // A missing key reads as false, so the first toggle saves true.
         bool currentValue = LoadBool(characterID, parameterType);
         SaveBool(characterID, parameterType, !currentValue);

@@ -110,7 +110,6 @@ public class ParameterSaveManagerInt : MonoBehaviour
 
     public int GetParameter(ParameterType parameterType, characterID characterID)
     {
-        string characterIDString = characterID.ToString();
         return LoadInt(characterID, parameterType);
     }
 
@@ -120,7 +119,6 @@ public class ParameterSaveManagerInt : MonoBehaviour
     /// </summary>
     public void IncrementAdd1Parameter(ParameterType parameterType, characterID characterID)
     {
-        string characterIDString = characterID.ToString();
         int currentValue = LoadInt(characterID, parameterType);
         SaveInt(characterID, parameterType, currentValue + 1);
     }
@@ -130,7 +128,6 @@ public class ParameterSaveManagerInt : MonoBehaviour
     /// </summary>
     public void IncrementParameterByAmount(ParameterType parameterType, int amount, characterID characterID)
     {
-        string characterIDString = characterID.ToString();
         int currentValue = LoadInt(characterID, parameterType);
         SaveInt(characterID, parameterType, currentValue + amount);
     }

@@ -13,7 +13,7 @@ public class PrefabWorldRotateSpawner : MonoBehaviour
     public bool useParentRotation;
     public bool randomPosition;
     public Vector3 randomRange;
-    public bool selfDestroy; // New variable to enable or disable self-destruction
+    public bool selfDestroy; // Enables or disables self-destruction
     public float destroyAfterSeconds = 5f; // Time in seconds before destroying the spawned prefab
     public float destroyScaleDownDuration = 0.1f; // Time in seconds for scaling down before destruction
 
@@ -51,8 +51,7 @@ public class PrefabWorldRotateSpawner : MonoBehaviour
         }
 
         // Instantiate the prefab with the player's rotation multiplied by the parent's rotation
-        Quaternion spawnRotation = worldRotation;
-        GameObject spawnedPrefab = Instantiate(prefab, spawnPosition, spawnRotation);
+        GameObject spawnedPrefab = Instantiate(prefab, spawnPosition, worldRotation);
 
         // Apply scale from parent if enabled
         if (useParentScale)
