@@ -16,11 +16,11 @@ public class RotatingBlades : MonoBehaviour
     public float rotationAngle = 360f;
     public Ease rotationEase = Ease.Linear;
     public float bladeRotateSpacing = 45f;
-    public float bladeSpacing = 1.5f; // Added distance between blades
+    public float bladeSpacing = 1.5f; // Distance between blades
     public Vector3 offsetPosition = Vector3.zero; // Position offset for blades
-    public float initialAngle = 0f; // New: Initial angle of the parent
-    public bool ignoreParentRotation = false; // New: Reset blade rotation to face forward (Quaternion.identity)
-    public bool loopRotation = false; // New: Loop rotation sequence continuously
+    public float initialAngle = 0f; // Initial angle of the parent
+    public bool ignoreParentRotation = false; // Reset blade rotation to face forward (Quaternion.identity)
+    public bool loopRotation = false; // Loop rotation sequence continuously
 
     // Events that can be triggered
     public UnityEvent onSwingDown;    // Triggered when swinging down
@@ -165,7 +165,7 @@ public class RotatingBlades : MonoBehaviour
         spawnedBlades.Clear(); // Clear the list after destroying the blades
     }
 
-    // New method to stop and reset rotation and tween
+    // Stops and resets rotation and tween
     private void StopAndResetRotation()
     {
         if (rotationSequence != null)
